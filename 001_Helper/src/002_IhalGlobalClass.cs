@@ -1,0 +1,10 @@
+using System;
+using Object = System.Object;
+
+namespace Helper
+{
+    /// <summary>
+    /// Generic event signature that carries the payload type in its args.
+    /// </summary>
+    public delegate void TypedEventDelegate<T>(Object sender, TypedEventArgs<T> e);
+}

@@ -1,0 +1,6 @@
+namespace Helper.Interfaces.Configuration;
+
+public interface ISelectableConfigurationViewModel : IConfigurationViewModel, IConfirmSettings
+{
+    bool IsSelected { get; set; }
+}

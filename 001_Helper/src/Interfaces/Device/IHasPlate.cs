@@ -1,0 +1,8 @@
+using Helper.Interfaces.HAL;
+
+namespace Helper.Interfaces.Device;
+
+public interface IHasPlate
+{
+    IPlate Plate { get; }
+}

@@ -1,0 +1,6 @@
+namespace Helper.Interfaces.Device;
+
+public interface ILightSourceControl
+{
+    ILightSource SelectedLightSource { get; }
+}
