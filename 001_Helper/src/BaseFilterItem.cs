@@ -14,6 +14,11 @@ namespace Helper
     {
         public const string ITEM_ENABLED = "Enabled";
 
+        /// <summary>
+        /// The class this filter item's configuration belongs to.
+        /// </summary>
+        public string ConfigurationClass => ClassName;
+
         public BaseFilterItem(string name)
             : base(name, true, false)
         {

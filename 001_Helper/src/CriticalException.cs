@@ -22,3 +22,11 @@ public class MelronoImageProcAggregateException: AggregateException
 {
     public MelronoImageProcAggregateException(System.Collections.Generic.IEnumerable<System.Exception> innerExceptions) : base(innerExceptions) { }
 }
+
+/// <summary>
+/// Base of the exceptions after which work cannot go on.
+/// </summary>
+public class MelronoCriticalException : MelronoException
+{
+    public MelronoCriticalException(string message) : base(message) { }
+}

@@ -204,7 +204,7 @@ namespace Helper {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Configuration item &quot;{0}&quot; Invalid IP address value. Error converting &quot;{]1&quot;.
+        ///   Looks up a localized string similar to Configuration item &quot;{0}&quot; Invalid IP address value. Error converting &quot;{1}&quot;.
         /// </summary>
         internal static string ConfigItem_ErrConvertIP {
             get {

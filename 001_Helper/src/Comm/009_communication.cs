@@ -57,6 +57,11 @@ namespace Helper.Comm
             Commands2 = 1,
 
             /// <summary>
+            /// Calnotra protocol
+            /// </summary>
+            Calnotra = 2,
+
+            /// <summary>
             /// Cmds2 (STL with automation commands)
             /// </summary>
             Commands2WithAutomation = 3,

@@ -5,7 +5,6 @@ using System.Management;
 using System.Text.RegularExpressions;
 using Helper.Exceptions;
 using Microsoft.Win32;
-using quateLor.Diagnostics;
 using quateLor.Extensions;
 
 namespace Helper.USB

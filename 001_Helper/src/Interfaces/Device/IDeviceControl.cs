@@ -1,4 +1,3 @@
-using Helper.HAL;
 using Helper.Interfaces.ImageLib;
 
 using System.Threading.Tasks;

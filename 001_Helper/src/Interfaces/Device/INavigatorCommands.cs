@@ -1,6 +1,4 @@
-using Helper.HAL;
 using Helper.Interfaces.HAL;
-using Helper.Interfaces.HAL.Plates;
 using Helper.Interfaces.ImageLib;
 
 using System;

@@ -1,4 +1,4 @@
-using Helper.Comm.ProtocolDef;
+using static Helper.Comm.ProtocolDef;
 
 namespace Helper.Interfaces.Diag
 {

@@ -1,5 +1,5 @@
 using Helper.Comm;
-using Helper.Comm.ProtocolDef;
+using static Helper.Comm.ProtocolDef;
 using Helper.Interfaces.Device;
 using System;
 using System.Collections.Generic;

@@ -1,7 +1,6 @@
 #nullable enable
 
 using Helper.Config;
-using Helper.Enums;
 using Helper.Interfaces.ImageLib;
 
 using System.ComponentModel;

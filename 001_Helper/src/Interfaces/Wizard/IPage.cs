@@ -13,7 +13,7 @@ namespace Helper.Interfaces.Wizard
    {
       bool Confirmed { get; set; }
       string Title { get; }
-      Configuration GUI_Configuration { get; }
+      Helper.Config.Configuration GUI_Configuration { get; }
 
       Task EnterPageAsync();
       Task LeavePageAsync();

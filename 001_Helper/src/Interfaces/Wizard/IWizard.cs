@@ -19,7 +19,7 @@ namespace Helper.Interfaces.Wizard
       /// </summary>
       Task<bool> CloseWizardAsync(Action onClosingAction);
 
-      Configuration GUI_Configuration { get; }
+      Helper.Config.Configuration GUI_Configuration { get; }
       IEnumerable<IPage> Pages { get; }
       IPage SelectedPage { get; }
 

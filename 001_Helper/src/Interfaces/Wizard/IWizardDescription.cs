@@ -1,6 +1,6 @@
 #nullable enable
 
-using WizardHelper;
+using static Helper.WizardHelper;
 
 using System;
 

@@ -3,7 +3,7 @@ using Helper.Config;
 using static Helper.Config.ConfigItem;
 using System.Collections.Generic;
 using System.ComponentModel;
-using WizardHelper;
+using static Helper.WizardHelper;
 
 namespace Helper.Interfaces.Wizard
 {
@@ -12,9 +12,9 @@ namespace Helper.Interfaces.Wizard
    /// </summary>
    public interface IWizzardTemplate : IWizardDescription, INotifyPropertyChanged
    { 
-      Configuration Configuration { get; set; }
-      Configuration OperatorConfig { get; set; }
-      Configuration ResultsOrderCfg { get; set; }
+      Helper.Config.Configuration Configuration { get; set; }
+      Helper.Config.Configuration OperatorConfig { get; set; }
+      Helper.Config.Configuration ResultsOrderCfg { get; set; }
       List<ConfigItem> GetResultsOrder();
 
       string[] PhaseTitles { get; set; }

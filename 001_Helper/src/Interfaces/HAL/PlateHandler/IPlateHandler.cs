@@ -1,4 +1,3 @@
-using Helper.Enums;
 
 using System;
 using System.Threading;
