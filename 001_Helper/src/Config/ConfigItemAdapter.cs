@@ -456,7 +456,7 @@ namespace Helper.Config
                         if (switchCases.Count > 0)
                         {
                             // switch((item.Name.GetHashCode())
-                            var SwitchValue = Expression.Call(Expression.Property(loopVar, "Name"), typeof(string).GetMethod(nameof(string.GetHashCode)));
+                            var SwitchValue = Expression.Call(Expression.Property(loopVar, "Name"), typeof(string).GetMethod(nameof(string.GetHashCode), Type.EmptyTypes));
                             var switchExp = Expression.Switch(SwitchValue, switchCases.ToArray());
 
                             Expression loopExpr = ForEach(itemsEnum, loopVar, switchExp);

@@ -1,0 +1,89 @@
+using System;
+using System.IO;
+using System.IO.Compression;
+using System.Linq;
+using System.Text;
+using System.Threading.Tasks;
+using Helper;
+using Helper.Comm;
+using Helper.Tasks;
+using Microsoft.WindowsAPICodePack.ApplicationServices;
+using Xunit;
+
+namespace Tests
+{
+    public class HelperTests
+    {
+        [Fact]
+        public void FirmwareInfoIsReadFromAPackage()
+        {
+            var info = new FirmwareInfo(new Package(ProtocolDef.Device_ID.EMU, (byte)ProtocolDef.ProtocolType.Commands3, 0x82, 7, 3, 5));
+            Assert.Equal((5, 3), (info.Revision, info.Build));
+            Assert.Equal(7, info.Pcb);
+            Assert.True(info.IsBootloader);
+
+            // Calnotra swaps revision and build when the revision byte is zero; other protocols drop the type.
+            var calnotra = new FirmwareInfo(new Package(ProtocolDef.Device_ID.EMU, (byte)ProtocolDef.ProtocolType.Calnotra, 0x82, 1, 5, 0));
+            Assert.Equal((5, 0), (calnotra.Revision, calnotra.Build));
+            Assert.False(calnotra.IsBootloader);
+        }
+
+        [Fact]
+        public void LogFileArchiveWritesAZipWhoseEntriesReadBack()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
+            Directory.CreateDirectory(dir);
+            try
+            {
+                using (var archive = new LogFileArchive(dir, "run"))
+                {
+                    archive.Enabled = true;
+                    archive.WriteLine("first line");
+                    archive.LogStream(new MemoryStream(Encoding.UTF8.GetBytes("payload")), "data.txt");
+                    archive.Enabled = false;
+                }
+
+                string zip = Directory.GetFiles(dir, "*.zip").Single();
+                using (var read = System.IO.Compression.ZipFile.OpenRead(zip))
+                {
+                    Assert.Equal("payload", new StreamReader(read.GetEntry("data.txt").Open()).ReadToEnd());
+                    Assert.Contains("first line", new StreamReader(read.GetEntry("run.log").Open()).ReadToEnd());
+                }
+            }
+            finally
+            {
+                Directory.Delete(dir, true);
+            }
+        }
+
+        [Fact]
+        public async Task TimerHelperDelayCompletesAfterTheDelay()
+        {
+            var watch = System.Diagnostics.Stopwatch.StartNew();
+            Assert.True(await TimerHelper.Delay(30));
+            Assert.True(watch.ElapsedMilliseconds >= 25);
+            Assert.True(TimerHelper.Delay(0).IsCompleted);
+        }
+
+        [Fact]
+        public void HighPerformanceRestoresThePreviousScheme()
+        {
+            PowerManager.PowerPersonality = PowerPersonality.PowerSaver;
+            using (HighPerformance.Enter(true))
+            {
+                Assert.Equal(PowerPersonality.HighPerformance, PowerManager.PowerPersonality);
+                Assert.True(PowerManager.IsCPUIdleStateDisabled);
+            }
+            Assert.Equal(PowerPersonality.PowerSaver, PowerManager.PowerPersonality);
+            Assert.False(PowerManager.IsCPUIdleStateDisabled);
+        }
+
+        [Fact]
+        public void ResourceStringsFormatIntoMessages()
+        {
+            var exc = Assert.Throws<SysLongRangeException>(() => SysLongRangeException.RangeCheck("speed", 12, 0, 10));
+            Assert.StartsWith("Long overflow or invalid format.: 0...10.", exc.Message);
+            Assert.Contains("speed=12", exc.Message);
+        }
+    }
+}
