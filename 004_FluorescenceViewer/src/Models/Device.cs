@@ -50,7 +50,7 @@ namespace FluorescenceViewer.Models
             var cv4 = new Cv4Settings();
             devices.Add(new Device() { Type = "CELLAVISTA 4 (All)", Lightsources = cv4.Leds.Values.Where(leddCheck).Select(l => new Lightsource(l)).ToList(), EmissionFilters = cv4.EmiFilter.Values.Where(emifilterCheck).Select(e => new EmissionFilter(e)).ToList(), Dichros = cv4.Dichros.Values.Where(dichroCheck).Select(e => new Dichro(e)).ToList() });
             var nyones = new NyOneSciSettings();
-            devices.Add(new Device() { Type = "NYONE (All)", Lightsources = nyones.Leds.Values.Where(leddCheck).Select(l => new Lightsource(l)).ToList(), EmissionFilters = nyones.EmiFilter.Values.Where(emifilterCheck).Select(e => new EmissionFilter(e)).ToList(), Dichros = cv4.Dichros.Values.Where(dichroCheck).Select(e => new Dichro(e)).ToList() });
+            devices.Add(new Device() { Type = "NYONE (All)", Lightsources = nyones.Leds.Values.Where(leddCheck).Select(l => new Lightsource(l)).ToList(), EmissionFilters = nyones.EmiFilter.Values.Where(emifilterCheck).Select(e => new EmissionFilter(e)).ToList(), Dichros = nyones.Dichros.Values.Where(dichroCheck).Select(e => new Dichro(e)).ToList() });
             return devices;
         }
 

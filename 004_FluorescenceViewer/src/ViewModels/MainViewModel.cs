@@ -9,7 +9,6 @@ using SciChart.Charting.Visuals.Axes;
 using SciChart.Charting.Visuals.RenderableSeries;
 using FluorescenceViewer.Models;
 using SciChart.Data.Model;
-using Software.Helper;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
