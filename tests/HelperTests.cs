@@ -43,7 +43,7 @@ namespace Tests
                     archive.Enabled = false;
                 }
 
-                string zip = Directory.GetFiles(dir, "*.zip").Single();
+                string zip = Directory.GetFiles(dir).Single(f => f.EndsWith(".zip"));
                 using (var read = System.IO.Compression.ZipFile.OpenRead(zip))
                 {
                     Assert.Equal("payload", new StreamReader(read.GetEntry("data.txt").Open()).ReadToEnd());

@@ -113,7 +113,8 @@ namespace Helper
 
         private void StartWriterThread()
         {
-            System.Threading.ThreadStart threadStart = new System.Threading.ThreadStart(WriteQueueToFileThread);
+            System.Collections.Queue messageQueue = this.CurrentQueue;
+            System.Threading.ThreadStart threadStart = () => WriteQueueToFileThread(messageQueue);
             System.Threading.Thread thread = new System.Threading.Thread(threadStart);
             thread.CurrentUICulture = System.Threading.Thread.CurrentThread.CurrentUICulture;
             lock (SyncRoot)
@@ -514,7 +515,7 @@ namespace Helper
         /// <summary>
         /// thread safe
         /// </summary>
-        protected void WriteQueueToFileThread()
+        protected void WriteQueueToFileThread(System.Collections.Queue messageQueue)
         {
             System.Threading.ManualResetEvent[] waitHandles =
                 {
@@ -523,9 +524,8 @@ namespace Helper
                 };
 
             bool atWork = true;
-            // The thread starts on the queue that is current at start time and follows flush
-            // markers from there.
-            System.Collections.Queue messageQueue = this.CurrentQueue;
+            // The thread starts on the queue that was current when it was created (a Flush before
+            // the thread runs leaves its marker there) and follows flush markers from there.
             try
             {
                 while (atWork)
