@@ -67,11 +67,15 @@ namespace Tests
             {
                 LogInstance.Operation.Error(new InvalidOperationException("disk gone"));
                 new LogComm("Stage").Command.Info("move");
+                new TimeMeasure("scan", 0).LogTime("step");
+                new TimeMeasure("slow", 60000).LogTime("step");
                 LogManager.Flush();
 
                 Assert.Contains(target.Logs, l => l.StartsWith("Operation|Error||") && l.Contains("disk gone"));
                 Assert.Contains("Stage.Comm.Command|Info|move|", target.Logs);
                 Assert.Equal("Stage.Comm.CommandHeartbeatAck", new LogComm("Stage").HeartbeatAck.Name);
+                Assert.Single(target.Logs, l => l.Contains("Time (Delay): scan: 'step'"));
+                Assert.DoesNotContain(target.Logs, l => l.Contains("slow"));
             }
             finally
             {

@@ -1,0 +1,95 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+using Helper;
+using Xunit;
+
+namespace Tests
+{
+    public class TaskAndTimingTests
+    {
+        [Fact]
+        public void AsyncUpdaterHandsDataToItsDelegate()
+        {
+            var received = new BlockingQueue<string>();
+            var updater = new AsyncUpdater<string>(data =>
+            {
+                if (data != null)
+                    received.Enqueue(data);
+                return Environment.TickCount;
+            });
+            updater.AddData("dropped while inactive");
+            updater.Active = true;
+            updater.AddData("first");
+            Assert.Equal("first", received.Dequeue());
+            updater.AddData("second");
+            Assert.Equal("second", received.Dequeue());
+            updater.Active = false;
+            Assert.Equal(0, received.Count);
+        }
+
+        [Fact]
+        public void WatchDogFiresOnlyWithoutATrigger()
+        {
+            using (var fired = new ManualResetEventSlim())
+            using (var dog = new WatchDog(fired.Set, 150))
+            {
+                dog.Trigger();
+                Thread.Sleep(50);
+                dog.Trigger();
+                Assert.False(fired.Wait(60));
+                Assert.True(fired.Wait(2000));
+
+                fired.Reset();
+                dog.Trigger();
+                dog.Stop();
+                Assert.False(fired.Wait(300));
+            }
+        }
+
+        [Fact]
+        public void LocksAndCancellation()
+        {
+            var target = new object();
+            using (TimedLock.Lock(target))
+            {
+                var other = Task.Run(() => Assert.Throws<LockTimeoutException>(() => TimedLock.Lock(target, TimeSpan.FromMilliseconds(50))));
+                other.Wait();
+            }
+            using (TimedLock.Lock(target, TimeSpan.FromMilliseconds(50))) { }
+
+            var flag = new BooleanLock();
+            using (flag.Lock())
+                Assert.True(flag.Locked);
+            Assert.False(flag.Locked);
+
+            using (var cts = new CancellationTokenSource())
+            {
+                var taken = new List<int>();
+                Assert.Throws<OperationCanceledException>(() =>
+                {
+                    foreach (var i in Enumerable.Range(1, 5).WithCancellation(cts.Token))
+                    {
+                        taken.Add(i);
+                        if (i == 2)
+                            cts.Cancel();
+                    }
+                });
+                Assert.Equal(new[] { 1, 2 }, taken);
+            }
+        }
+
+        [Fact]
+        public void EstimatedTimeRemainingScalesWithTheStepsLeft()
+        {
+            var watch = new ETRStopWatch();
+            watch.Start();
+            Thread.Sleep(100);
+            var remaining = watch.CalcEstimatedTimeRemaining(1, 4, false);
+            Assert.InRange(remaining.TotalMilliseconds, 3 * watch.ElapsedMilliseconds * 0.8, 3 * watch.ElapsedMilliseconds * 1.2);
+            Assert.Equal(TimeSpan.Zero, watch.CalcEstimatedTimeRemaining(4, 4));
+        }
+    }
+}
