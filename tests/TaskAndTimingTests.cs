@@ -55,8 +55,11 @@ namespace Tests
             var target = new object();
             using (TimedLock.Lock(target))
             {
-                var other = Task.Run(() => Assert.Throws<LockTimeoutException>(() => TimedLock.Lock(target, TimeSpan.FromMilliseconds(50))));
-                other.Wait();
+                Exception timeout = null;
+                var other = new Thread(() => { try { TimedLock.Lock(target, TimeSpan.FromMilliseconds(50)); } catch (Exception e) { timeout = e; } });
+                other.Start();
+                other.Join();
+                Assert.IsType<LockTimeoutException>(timeout);
             }
             using (TimedLock.Lock(target, TimeSpan.FromMilliseconds(50))) { }
 
