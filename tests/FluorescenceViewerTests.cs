@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.IO;
 using FluorescenceViewer.Models;
+using Helper;
 using Xunit;
 
 namespace Tests
@@ -74,6 +76,14 @@ namespace Tests
             fitc.IsSelected = true;
             fitc.IsSelected = true;
             Assert.Equal(1, changes);
+        }
+
+        [Fact]
+        public void TheUserGuideShipsAsAPdfInDocsBesideTheProgram()
+        {
+            var docs = new DirectoryInfo(Path.Combine(AssemblyHelper.AppDirectory, "docs"));
+            var guide = docs.GetFiles().First(f => f.Extension.EndsWith("pdf", StringComparison.InvariantCultureIgnoreCase));
+            Assert.StartsWith("%PDF-", File.ReadAllText(guide.FullName));
         }
     }
 }

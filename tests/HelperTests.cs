@@ -29,6 +29,17 @@ namespace Tests
         }
 
         [Fact]
+        public void Crc8GivesTheStandardCheckValues()
+        {
+            byte[] data = Encoding.ASCII.GetBytes("x123456789");
+            Assert.Equal(0xBC, CRC8Calc.Instance.Checksum(data, 1));
+            Assert.Equal(0xBC, CRC8Calc.Instance.Checksum(data.Skip(1).ToArray()));
+            byte[] ccitt = CRC8Calc.GenerateTable(CRC8Calc.CRC8_POLY.CRC8_CCITT);
+            Assert.Equal(0xF4, data.Skip(1).Aggregate((byte)0, (hash, b) => ccitt[hash ^ b]));
+            Assert.Throws<ArgumentNullException>(() => CRC8Calc.Instance.Checksum(null));
+        }
+
+        [Fact]
         public void LogFileArchiveWritesAZipWhoseEntriesReadBack()
         {
             string dir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());

@@ -13,8 +13,8 @@ namespace Helper
     public class CRC8Calc
     {
         /// <summary>
-        /// A len of -1 takes data.Count as the length whatever the offset is. offset + len must not
-        /// exceed data.Count, or the indexer throws. An empty range returns 0.
+        /// A len of -1 takes the rest of data from offset on. offset + len must not exceed
+        /// data.Count, or the indexer throws. An empty range returns 0.
         /// </summary>
         public byte Checksum(IReadOnlyList<byte> data, int offset = 0, int len = -1)
         {
@@ -26,7 +26,7 @@ namespace Helper
             byte hash = 0;
             if (len == -1)
             {
-                len = data.Count;
+                len = data.Count - offset;
             }
 
             for (int i = offset; i < offset + len; ++i)
