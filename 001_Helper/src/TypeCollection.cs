@@ -113,15 +113,6 @@ namespace Helper
             return this[name] != null;
         }
 
-        public bool Remove(T item)
-        {
-            bool removed;
-            lock (this) removed = m_items.Remove(item);
-            if (removed)
-                OnCollectionChanged(NotifyCollectionChangedAction.Remove, new[] { item });
-            return removed;
-        }
-
         /// <summary>
         /// Removes every item; with destroy, the items are disposed too.
         /// </summary>

@@ -3,8 +3,7 @@ using System;
 namespace Helper.Comm
 {
     /// <summary>
-    /// One frame of communication protocol 2.0: STX, device id, axis and four data bytes. A frame
-    /// whose first data byte is <see cref="ProtocolDef.HEART_BEAT_IDENTIFIER"/> is a heartbeat.
+    /// One frame of communication protocol 2.0 (after its STX): device id, axis and four data bytes.
     /// </summary>
     public class Package
     {
@@ -18,15 +17,12 @@ namespace Helper.Comm
             DataFieldV3 = v3;
         }
 
-        public byte Stx => ProtocolDef.STX;
         public ProtocolDef.Device_ID DeviceId { get; }
         public byte DataFieldAxis { get; }
         public byte DataFieldV0 { get; }
         public byte DataFieldV1 { get; }
         public byte DataFieldV2 { get; }
-        public byte DataFieldV3 { get; }
-        public bool IsHeartbeat => DataFieldV0 == ProtocolDef.HEART_BEAT_IDENTIFIER;
-    }
+        public byte DataFieldV3 { get; }    }
 
     /// <summary>
     /// A package sent or received.

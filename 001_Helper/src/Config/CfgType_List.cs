@@ -36,10 +36,6 @@ namespace Helper.Config
             ReadFromStream(sr);
         }
 
-        public int Count => m_list.Count;
-
-        public T this[int index] => m_list[index];
-
         public T First
         {
             get { return m_list.Count > 0 ? m_list[0] : default(T); }

@@ -28,8 +28,6 @@ namespace Helper.Config
 
         public string SelectedValue => m_selected;
 
-        public int SelectedIndex => m_items.IndexOf(m_selected);
-
         /// <summary>
         /// Selects an entry of the list; an entry not in the list is refused (thrown with
         /// throwOnError, else false is returned).

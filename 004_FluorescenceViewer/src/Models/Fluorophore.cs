@@ -64,15 +64,25 @@ namespace FluorescenceViewer.Models
         /// <summary>
         /// The emission spectrum as a mountain in the colour of its peak.
         /// </summary>
-        public MountainRenderableSeriesViewModel MountainRenderableSeriesViewModelEmission =>
-            m_emissionViewModel ?? (m_emissionViewModel = new MountainRenderableSeriesViewModel
+        public MountainRenderableSeriesViewModel MountainRenderableSeriesViewModelEmission
+        {
+            get
             {
-                DataSeries = Emission,
-                Fill = new SolidColorBrush(PeakColor(Emission)),
-                Stroke = PeakColor(Emission),
-                StrokeThickness = 2,
-                Opacity = 0.5
-            });
+                if (m_emissionViewModel == null)
+                {
+                    var color = PeakColor(Emission);
+                    m_emissionViewModel = new MountainRenderableSeriesViewModel
+                    {
+                        DataSeries = Emission,
+                        Fill = new SolidColorBrush(color),
+                        Stroke = color,
+                        StrokeThickness = 2,
+                        Opacity = 0.5
+                    };
+                }
+                return m_emissionViewModel;
+            }
+        }
 
         private Fluorophore(string name, FluorophoreInfo info)
         {
