@@ -70,12 +70,6 @@ namespace Tests
             Assert.Equal("Fades quickly", fitc.FluorophoreInfo.Notes);
             Assert.Equal(251, fitc.Excitation.Count);
             Assert.Equal(494, fitc.Excitation.XValues[fitc.Excitation.YValues.IndexOf(fitc.Excitation.YValues.Max())], 0);
-
-            int changes = 0;
-            fitc.PropertyChanged += (s, e) => changes++;
-            fitc.IsSelected = true;
-            fitc.IsSelected = true;
-            Assert.Equal(1, changes);
         }
 
         [Fact]

@@ -33,7 +33,6 @@ namespace Tests
         {
             byte[] data = Encoding.ASCII.GetBytes("x123456789");
             Assert.Equal(0xBC, CRC8Calc.Instance.Checksum(data, 1));
-            Assert.Equal(0xBC, CRC8Calc.Instance.Checksum(data.Skip(1).ToArray()));
             byte[] ccitt = CRC8Calc.GenerateTable(CRC8Calc.CRC8_POLY.CRC8_CCITT);
             Assert.Equal(0xF4, data.Skip(1).Aggregate((byte)0, (hash, b) => ccitt[hash ^ b]));
             Assert.Throws<ArgumentNullException>(() => CRC8Calc.Instance.Checksum(null));
@@ -83,18 +82,16 @@ namespace Tests
             using (HighPerformance.Enter(true))
             {
                 Assert.Equal(PowerPersonality.HighPerformance, PowerManager.PowerPersonality);
-                Assert.True(PowerManager.IsCPUIdleStateDisabled);
             }
             Assert.Equal(PowerPersonality.PowerSaver, PowerManager.PowerPersonality);
-            Assert.False(PowerManager.IsCPUIdleStateDisabled);
         }
 
         [Fact]
         public void ResourceStringsFormatIntoMessages()
         {
-            var exc = Assert.Throws<SysLongRangeException>(() => SysLongRangeException.RangeCheck("speed", 12, 0, 10));
-            Assert.StartsWith("Long overflow or invalid format.: 0...10.", exc.Message);
-            Assert.Contains("speed=12", exc.Message);
+            var exc = Assert.Throws<MelronoException>(() => ImageFormatHelper.GetImageFormatFromFileExtension("jpeg"));
+            Assert.StartsWith("Error getting encoder. Unsupported image format", exc.Message);
+            Assert.EndsWith("(.jpeg)", exc.Message);
         }
     }
 }

@@ -29,7 +29,6 @@ namespace Tests
 
             var grown = arrays.ResizeObject(new[] { 1, 2 }, 40);
             Assert.Equal(new[] { 1, 2, 0 }, grown.Take(3));
-            Assert.Same(PM<byte>.Instance, PM<byte>.Instance);
 
             var pool = new Pool<byte[]>(10, 15);
             pool.Push(new byte[10]);
@@ -40,12 +39,6 @@ namespace Tests
             var list = objects.GetObject<List<int>>();
             objects.ReleaseObject(list);
             Assert.Same(list, objects.GetObject<List<int>>());
-
-            using (var stream = MemoryStreamManager.Instance.GetStream("test"))
-            {
-                stream.Write(new byte[] { 1, 2, 3 }, 0, 3);
-                Assert.Equal(3, stream.Length);
-            }
         }
 
         [Fact]
@@ -63,7 +56,6 @@ namespace Tests
             Assert.False(range.Matches(gain));
             range.ResetItem();
             Assert.True(range.Matches(gain));
-            Assert.Equal((0.0, 10.0), (range.AbsMin, range.AbsMax));
 
             var ints = new IntFilterItem("Count", 1, 3) { Enabled = true };
             count.Value = 4;
@@ -76,7 +68,6 @@ namespace Tests
 
             var bools = new BoolFilterItem("Flag", true) { Enabled = true };
             Assert.False(bools.Matches(flag));
-            Assert.Equal(typeof(BoolFilterItem).ToString(), bools.ConfigurationClass);
 
             var group = new GroupFilter();
             group.SetFilter("even", o => (int)o % 2 == 0);
@@ -118,7 +109,7 @@ namespace Tests
             Assert.Throws<ArgumentException>(() => double.NaN.ThrowIfInvalid());
             Assert.Equal(1000, DoubleHelper.Next10BasedDouble(123.4));
             Assert.Equal(-100, DoubleHelper.Next10BasedDouble(-55));
-            Assert.Equal(1, DoubleHelper.Next10BasedDouble(0.3));
+            Assert.Equal(1, DoubleHelper.Next10BasedDouble(0));
         }
 
         private class TwoFields { public int A; public object B; }

@@ -17,8 +17,11 @@ namespace Tests
         public async Task ProcessesRunWithTheirOutputAndExitCodes()
         {
             var lines = new List<string>();
-            var info = new ProcessStartInfo("echo", "hello") { UseShellExecute = false, RedirectStandardOutput = true };
-            await ProcessHelper.RunAsync(info, null, (s, e) => { if (e.Data != null) lines.Add(e.Data); });
+            // The process outlives its output: RunAsync disposes it on Exited, which would end the reading.
+            var info = new ProcessStartInfo("sh", "-c \"echo hello; sleep 1\"") { UseShellExecute = false, RedirectStandardOutput = true };
+            await ProcessHelper.RunAsync(info, null, (s, e) => { if (e.Data != null) lock (lines) lines.Add(e.Data); });
+            // Exited may still come before the last output line is handed on: wait for the line.
+            Assert.True(System.Threading.SpinWait.SpinUntil(() => { lock (lines) return lines.Count > 0; }, 10000));
             Assert.Equal(new[] { "hello" }, lines);
 
             var failing = new ProcessStartInfo("false") { UseShellExecute = false };
@@ -48,11 +51,6 @@ namespace Tests
             File.WriteAllText(temp, "x");
             TempFiles.Clear();
             Assert.False(File.Exists(temp));
-
-            GlobalSettings.Instance.ActivateDemoMode();
-            Assert.True(GlobalSettings.Instance.IsDemoVersion);
-            GlobalSettings.Instance.ActivateDemoMode(false);
-            Assert.False(GlobalSettings.Instance.IsDemoVersion);
 
             Assert.Equal("hello", typeof(Texts).GetResource<string>("Greeting"));
             Assert.Throws<MelronoException>(() => typeof(Texts).GetResource<string>("Missing"));

@@ -36,7 +36,7 @@ namespace Tests
             Assert.False("abc".Contains("", StringComparison.Ordinal));
             Assert.True("ABC".Contains("b", StringComparison.OrdinalIgnoreCase));
             Assert.Equal("B-03", StringHelper.ROINameToWellName("b-03_CELLBLOB_12"));
-            Assert.Equal(32, StringHelper.GetMD5Hash("x").Length);
+            Assert.Equal("900150983CD24FB0D6963F7D28E17F72", StringHelper.GetMD5Hash("abc"));
         }
 
         [Fact]

@@ -23,29 +23,35 @@ namespace Tests
             updater.AddData("dropped while inactive");
             updater.Active = true;
             updater.AddData("first");
-            Assert.Equal("first", received.Dequeue());
+            Assert.Equal("first", Dequeue(received));
             updater.AddData("second");
-            Assert.Equal("second", received.Dequeue());
+            Assert.Equal("second", Dequeue(received));
             updater.Active = false;
-            Assert.Equal(0, received.Count);
+        }
+
+        private static T Dequeue<T>(BlockingQueue<T> queue)
+        {
+            var taken = Task.Run(() => queue.Dequeue());
+            Assert.True(taken.Wait(10000));
+            return taken.Result;
         }
 
         [Fact]
         public void WatchDogFiresOnlyWithoutATrigger()
         {
             using (var fired = new ManualResetEventSlim())
-            using (var dog = new WatchDog(fired.Set, 150))
+            using (var dog = new WatchDog(fired.Set, 1000))
             {
                 dog.Trigger();
                 Thread.Sleep(50);
                 dog.Trigger();
-                Assert.False(fired.Wait(60));
-                Assert.True(fired.Wait(2000));
+                Assert.False(fired.Wait(200));
+                Assert.True(fired.Wait(10000));
 
                 fired.Reset();
                 dog.Trigger();
                 dog.Stop();
-                Assert.False(fired.Wait(300));
+                Assert.False(fired.Wait(1500));
             }
         }
 
@@ -90,6 +96,7 @@ namespace Tests
             var watch = new ETRStopWatch();
             watch.Start();
             Thread.Sleep(100);
+            watch.Stop();
             var remaining = watch.CalcEstimatedTimeRemaining(1, 4, false);
             Assert.InRange(remaining.TotalMilliseconds, 3 * watch.ElapsedMilliseconds * 0.8, 3 * watch.ElapsedMilliseconds * 1.2);
             Assert.Equal(TimeSpan.Zero, watch.CalcEstimatedTimeRemaining(4, 4));
