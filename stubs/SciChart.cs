@@ -20,12 +20,7 @@ namespace SciChart.Data.Model
     {
         public DoubleRange(double min, double max)
         {
-            Min = min;
-            Max = max;
         }
-
-        public double Min { get; }
-        public double Max { get; }
     }
 }
 
@@ -33,8 +28,6 @@ namespace SciChart.Charting.Model.DataSeries
 {
     public interface IDataSeries
     {
-        string SeriesName { get; set; }
-        int Count { get; }
     }
 
     /// <summary>
@@ -59,7 +52,6 @@ namespace SciChart.Charting.Model.ChartSeries
 {
     public interface IRenderableSeriesViewModel
     {
-        IDataSeries DataSeries { get; set; }
     }
 
     public abstract class BaseRenderableSeriesViewModel : IRenderableSeriesViewModel
@@ -154,9 +146,9 @@ namespace SciChart.Charting.ViewportManagers
 
 namespace SciChart.Charting.Visuals.Axes
 {
-    public enum AutoRange { Once, Always, Never }
+    public enum AutoRange { Never }
 
-    public enum AxisAlignment { Default, Left, Right, Top, Bottom }
+    public enum AxisAlignment { Left, Bottom }
 }
 
 namespace SciChart.Charting.Visuals

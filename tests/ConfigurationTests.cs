@@ -65,6 +65,14 @@ namespace Tests
             Assert.Equal("slow", select.ValueAsString);
             Assert.Throws<MelronoException>(() => select.Value = "medium");
 
+            var host = cfg.NewItem("Host", CfgItemType.cfgIP_Adress, "");
+            host.Value = "127.0.0.1";
+            Assert.Throws<MelronoException>(() => host.Value = "999.1.2.300");
+            Assert.Equal("127.0.0.1", host.Value);
+
+            Assert.Equal("Valid range: \"[0:10]\".", new ConfigItemCheck_intRange(0, 10).ToString());
+            Assert.Equal("The path specified must exist.", new ConfigItemCheck_path().ToString());
+
             var target = MakeTree();
             target["Count"].Value = 1;
             target.CopyValues(cfg);
@@ -86,6 +94,26 @@ namespace Tests
                 Assert.Equal(new[] { 405.5, 488 }, (CfgType_DoubleList)copy["Waves"].Value);
                 Assert.Throws<MelronoValueCheckException>(() => copy["Count"].Value = 20);
                 Assert.Equal(3, copy.GetSubConfigurationFromTree(@"Root\Mid\Leaf")["Depth"].Value);
+
+                stream.SetLength(0);
+                formatter.Serialize(stream, new CameraSettings().GetConfiguration());
+                stream.Position = 0;
+                Assert.Equal(12.5, ((Configuration)formatter.Deserialize(stream))["Exposure"].Value);
+            }
+
+            using (var stream = new MemoryStream())
+            {
+                using (var writer = SerializationWriter.GetWriter(stream, true))
+                {
+                    writer.WriteObject(new byte[] { 1, 2, 3, 250 });
+                    writer.WriteObject(new[] { 'a', 'ü' });
+                    writer.WriteObject(7);
+                }
+                stream.Position = 0;
+                var reader = SerializationReader.GetReader(stream);
+                Assert.Equal(new byte[] { 1, 2, 3, 250 }, reader.ReadObject());
+                Assert.Equal(new[] { 'a', 'ü' }, reader.ReadObject());
+                Assert.Equal(7, reader.ReadObject());
             }
         }
 

@@ -17,13 +17,13 @@ namespace Tests
         [Fact]
         public void FirmwareInfoIsReadFromAPackage()
         {
-            var info = new FirmwareInfo(new Package(ProtocolDef.Device_ID.EMU, (byte)ProtocolDef.ProtocolType.Commands3, 0x82, 7, 3, 5));
+            var info = new FirmwareInfo(new Package((byte)ProtocolDef.ProtocolType.Commands3, 0x82, 7, 3, 5));
             Assert.Equal((5, 3), (info.Revision, info.Build));
             Assert.Equal(7, info.Pcb);
             Assert.True(info.IsBootloader);
 
             // Calnotra swaps revision and build when the revision byte is zero; other protocols drop the type.
-            var calnotra = new FirmwareInfo(new Package(ProtocolDef.Device_ID.EMU, (byte)ProtocolDef.ProtocolType.Calnotra, 0x82, 1, 5, 0));
+            var calnotra = new FirmwareInfo(new Package((byte)ProtocolDef.ProtocolType.Calnotra, 0x82, 1, 5, 0));
             Assert.Equal((5, 0), (calnotra.Revision, calnotra.Build));
             Assert.False(calnotra.IsBootloader);
         }
@@ -78,12 +78,15 @@ namespace Tests
         [Fact]
         public void HighPerformanceRestoresThePreviousScheme()
         {
-            PowerManager.PowerPersonality = PowerPersonality.PowerSaver;
+            PowerManager.PowerPersonality = PowerPersonality.Balanced;
             using (HighPerformance.Enter(true))
-            {
                 Assert.Equal(PowerPersonality.HighPerformance, PowerManager.PowerPersonality);
-            }
-            Assert.Equal(PowerPersonality.PowerSaver, PowerManager.PowerPersonality);
+            Assert.Equal(PowerPersonality.Balanced, PowerManager.PowerPersonality);
+
+            // The scheme read on entering is restored, not the fallback Balanced.
+            PowerManager.PowerPersonality = PowerPersonality.HighPerformance;
+            HighPerformance.Enter(true).Dispose();
+            Assert.Equal(PowerPersonality.HighPerformance, PowerManager.PowerPersonality);
         }
 
         [Fact]

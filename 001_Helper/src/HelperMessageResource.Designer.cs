@@ -465,7 +465,7 @@ namespace Helper {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to &quot;{0}&quot;, the path specified does not exist..
+        ///   Looks up a localized string similar to The path specified must exist..
         /// </summary>
         internal static string ConfigItemCheck_ValidPath {
             get {
@@ -474,7 +474,7 @@ namespace Helper {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to &quot;{0}&quot;, Invalid value: {1}. Valid range: &quot;[{2}:{3}]&quot;..
+        ///   Looks up a localized string similar to Valid range: &quot;[{0}:{1}]&quot;..
         /// </summary>
         internal static string ConfigItemCheck_ValidRange {
             get {

@@ -82,8 +82,8 @@ namespace Helper
                 case Double v: Write((byte)ObjType.doubleType); Write(v); break;
                 case Decimal v: Write((byte)ObjType.decimalType); Write(v); break;
                 case DateTime v: Write((byte)ObjType.dateTimeType); Write(v.Ticks); break;
-                case byte[] v: Write((byte)ObjType.byteArrayType); Write(v.Length); Write(v); break;
-                case char[] v: Write((byte)ObjType.charArrayType); Write(v.Length); Write(v); break;
+                case byte[] v: Write((byte)ObjType.byteArrayType); Write(v.Length); base.Write(v); break;
+                case char[] v: Write((byte)ObjType.charArrayType); Write(v.Length); base.Write(v); break;
                 case Configuration v: Write((byte)ObjType.configType); v.WriteToStream(this); break;
                 case ConfigItem v: Write((byte)ObjType.cfgItemType); v.WriteToStream(this); break;
                 case CfgType_IntList v: Write((byte)ObjType.cfgTypeListTypeInt); v.WriteToStream(this); break;

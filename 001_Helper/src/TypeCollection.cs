@@ -44,11 +44,6 @@ namespace Helper
 
         public bool IsDisposed { get; private set; }
 
-        public int Count
-        {
-            get { lock (this) return m_items.Count; }
-        }
-
         /// <summary>
         /// A snapshot of the items; setting it replaces all items and makes this their parent.
         /// </summary>

@@ -11,7 +11,7 @@ namespace Helper
     {
         public enum CompressionMethodEnum { Stored, Deflated }
 
-        public enum DeflateOptionEnum { Normal, Maximum, Fast, SuperFast, None }
+        public enum DeflateOptionEnum { Normal, Maximum, None }
 
         private readonly System.IO.Compression.ZipArchive m_archive;
 
@@ -21,20 +21,16 @@ namespace Helper
         }
 
         /// <summary>
-        /// Opens (or, with FileMode.Create, creates) the zip file at path.
+        /// Opens the zip file at path to add entries to it; streaming is not used.
         /// </summary>
         public static ZipArchive OpenOnFile(string path, FileMode mode, FileAccess access, FileShare share, bool streaming)
         {
-            var stream = new FileStream(path, mode, access, share);
-            var zipMode = access == FileAccess.Read ? ZipArchiveMode.Read :
-                          (mode == FileMode.Create || mode == FileMode.CreateNew || stream.Length == 0) ? ZipArchiveMode.Create : ZipArchiveMode.Update;
-            return new ZipArchive(new System.IO.Compression.ZipArchive(stream, zipMode, false));
+            return new ZipArchive(new System.IO.Compression.ZipArchive(new FileStream(path, mode, access, share), ZipArchiveMode.Create, false));
         }
 
         public ZipFileInfo AddFile(string name, CompressionMethodEnum compressionMethod, DeflateOptionEnum deflateOption)
         {
-            var level = compressionMethod == CompressionMethodEnum.Stored || deflateOption == DeflateOptionEnum.None ? CompressionLevel.NoCompression :
-                        deflateOption == DeflateOptionEnum.Normal || deflateOption == DeflateOptionEnum.Maximum ? CompressionLevel.Optimal : CompressionLevel.Fastest;
+            var level = compressionMethod == CompressionMethodEnum.Stored || deflateOption == DeflateOptionEnum.None ? CompressionLevel.NoCompression : CompressionLevel.Optimal;
             return new ZipFileInfo(m_archive.CreateEntry(name, level));
         }
 
@@ -54,8 +50,6 @@ namespace Helper
             {
                 m_entry = entry;
             }
-
-            public string Name => m_entry.FullName;
 
             public Stream GetStream(FileMode mode, FileAccess access)
             {

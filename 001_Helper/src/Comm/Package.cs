@@ -3,13 +3,12 @@ using System;
 namespace Helper.Comm
 {
     /// <summary>
-    /// One frame of communication protocol 2.0 (after its STX): device id, axis and four data bytes.
+    /// One frame of communication protocol 2.0 (after its STX): axis and four data bytes.
     /// </summary>
     public class Package
     {
-        public Package(ProtocolDef.Device_ID deviceId, byte axis, byte v0, byte v1, byte v2, byte v3)
+        public Package(byte axis, byte v0, byte v1, byte v2, byte v3)
         {
-            DeviceId = deviceId;
             DataFieldAxis = axis;
             DataFieldV0 = v0;
             DataFieldV1 = v1;
@@ -17,12 +16,12 @@ namespace Helper.Comm
             DataFieldV3 = v3;
         }
 
-        public ProtocolDef.Device_ID DeviceId { get; }
         public byte DataFieldAxis { get; }
         public byte DataFieldV0 { get; }
         public byte DataFieldV1 { get; }
         public byte DataFieldV2 { get; }
-        public byte DataFieldV3 { get; }    }
+        public byte DataFieldV3 { get; }
+    }
 
     /// <summary>
     /// A package sent or received.

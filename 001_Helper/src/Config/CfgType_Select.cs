@@ -26,8 +26,6 @@ namespace Helper.Config
 
         public IReadOnlyList<string> Items => m_items;
 
-        public string SelectedValue => m_selected;
-
         /// <summary>
         /// Selects an entry of the list; an entry not in the list is refused (thrown with
         /// throwOnError, else false is returned).
@@ -43,7 +41,7 @@ namespace Helper.Config
             if (m_selected != value)
             {
                 m_selected = value;
-                OnPropertyChanged(nameof(SelectedValue));
+                OnPropertyChanged(string.Empty);
             }
             return true;
         }

@@ -274,7 +274,8 @@ namespace Helper.Config
         private object ConvertValue(object value)
         {
             object current = m_value;
-            if (value != null && current != null && value.GetType() == current.GetType())
+            // An IP address is held as a string, so it is checked even when a string comes in.
+            if (Type != CfgItemType.cfgIP_Adress && value != null && current != null && value.GetType() == current.GetType())
                 return value;
 
             string text = value as string;

@@ -11,17 +11,11 @@ namespace Helper.Config
         public string Name { get; set; }
         public string Class { get; set; }
         public string Description { get; set; }
-        public string LatestVersion { get; set; }
+        /// <summary>
+        /// Without a version, a configuration reads "", as the Configuration constructors give it.
+        /// </summary>
+        public string LatestVersion { get; set; } = "";
         public bool UpdateVersion { get; set; }
         public bool SaveNewVersion { get; set; }
-
-        public ConfigurationAttribute()
-        {
-        }
-
-        public ConfigurationAttribute(string name)
-        {
-            Name = name;
-        }
     }
 }
