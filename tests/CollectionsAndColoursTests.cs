@@ -80,7 +80,10 @@ namespace Tests
             notes.EndBulkMode();
             notes.Remove(note);
             note.Text = "no longer watched";
-            Assert.Equal(new[] { "Add", "Replace", "Reset", "Remove" }, actions.Select(a => a.ToString()));
+            var replaced = notes[0];
+            notes[0] = note;
+            replaced.Text = "replaced, no longer watched";
+            Assert.Equal(new[] { "Add", "Replace", "Reset", "Remove", "Replace" }, actions.Select(a => a.ToString()));
 
             var proxy = new Proxy();
             proxy.Speed = 5;
@@ -91,6 +94,10 @@ namespace Tests
             Assert.Equal(6, proxy.Double(3));
             Assert.Equal("stage", proxy.GetPropertyValue("Name"));
             Assert.Throws<InvalidOperationException>(() => proxy.SetPropertyValue("x", "Name"));
+            var ofClass = new DelayedDynamicObject<Device>();
+            ofClass.SetPropertyValue(7, "Speed");
+            ofClass.Target = device;
+            Assert.Equal(7, device.Speed);
 
             int created = 0;
             var lazy = new UnloadableLazy<Resource>(() => { created++; return new Resource(); });
@@ -123,6 +130,7 @@ namespace Tests
 
             Assert.Equal(ImageFormat.Png, ImageFormatHelper.GetImageFormatFromFileExtension(".png"));
             Assert.Equal(".tif", ImageFormatHelper.GetFileExtensionFromImageFormat(ImageFormat.Tiff));
+            Assert.Equal(".png", ImageFormatHelper.GetFileExtensionFromImageFormat(new ImageFormat(ImageFormat.Png.Guid)));
             Assert.Throws<MelronoException>(() => ImageFormatHelper.GetFileExtensionFromImageFormat(ImageFormat.Icon));
         }
     }

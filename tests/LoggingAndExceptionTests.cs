@@ -38,6 +38,14 @@ namespace Tests
                 Assert.Contains("value 42", text);
                 Assert.Contains("twolines", text);
 
+                // A line queued before any file is open is written when the log is disposed.
+                using (var log = new LogFile(dir, "quick"))
+                {
+                    log.Enabled = true;
+                    log.WriteLine("last words");
+                }
+                Assert.Contains("last words", File.ReadAllText(Directory.GetFiles(dir).Single(f => f.EndsWith("quick_00.log"))));
+
                 using (var xml = new LogFileXML(dir, "events"))
                 {
                     xml.Enabled = true;
@@ -99,6 +107,8 @@ namespace Tests
             var flat = new AggregateException("x", new Exception("a"), new Exception("b", new Exception("c")));
             Assert.Equal(flat.Message + ", a, b, c", ExceptionHelper.FlattenAggregateExceptionMessage(flat));
             Assert.True(new AggregateException(new OperationCanceledException()).OnlyOperationCanceledExceptions());
+            Assert.True(new AggregateException(new OperationCanceledException(), new TaskCanceledException()).OnlyOperationCanceledExceptions());
+            Assert.False(new AggregateException(new IOException(), new OperationCanceledException()).OnlyOperationCanceledExceptions());
             exc.AddHint("check the cable");
             Assert.Equal("check the cable", exc.Data[ExceptionHelper.HINT]);
         }

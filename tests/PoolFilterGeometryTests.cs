@@ -24,6 +24,7 @@ namespace Tests
             Assert.Same(a, again);
             Assert.Equal(0, again[5]);
             Assert.Null(arrays.GetObject(0));
+            Assert.Contains("Size: 1024 / Length: 0 / Sum: 0MB / get:1, rel:1, dif:0", arrays.GetStatistic());
             Assert.Equal(16384, arrays.GetObject(5000).Length);
             Assert.Equal(2 << 20, arrays.GetObject(1500000).Length);
 
@@ -32,6 +33,9 @@ namespace Tests
 
             var pool = new Pool<byte[]>(10, 15);
             pool.Push(new byte[10]);
+            pool.Push(new byte[10]);
+            Assert.Equal(1, pool.Count);
+            pool.Clear();
             pool.Push(new byte[10]);
             Assert.Equal(1, pool.Count);
 

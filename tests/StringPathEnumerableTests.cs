@@ -21,6 +21,7 @@ namespace Tests
         public void StringHelpersParseFormatAndCut()
         {
             Assert.Equal("123.46", StringHelper.RelevantNumerals(123.456, 5, CultureInfo.InvariantCulture));
+            Assert.Equal("-123.46", StringHelper.RelevantNumerals(-123.456, 5, CultureInfo.InvariantCulture));
             Assert.Equal("0.012", StringHelper.RelevantNumerals(0.012345, 3, CultureInfo.InvariantCulture));
             Assert.Equal("", StringHelper.RelevantNumerals(double.NaN, 3));
             Assert.Equal(1234.5, StringHelper.ParseNumeralString("1,234.5", CultureInfo.InvariantCulture));

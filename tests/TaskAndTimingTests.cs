@@ -14,19 +14,26 @@ namespace Tests
         public void AsyncUpdaterHandsDataToItsDelegate()
         {
             var received = new BlockingQueue<string>();
+            var calledAt = new List<long>();
+            var clock = System.Diagnostics.Stopwatch.StartNew();
             var updater = new AsyncUpdater<string>(data =>
             {
                 if (data != null)
+                {
+                    calledAt.Add(clock.ElapsedMilliseconds);
                     received.Enqueue(data);
+                }
                 return Environment.TickCount;
-            });
+            }) { MinimumInterval = 300, MaxQueueLength = 2 };
             updater.AddData("dropped while inactive");
             updater.Active = true;
             updater.AddData("first");
-            Assert.Equal("first", Dequeue(received));
             updater.AddData("second");
+            Assert.Equal("first", Dequeue(received));
             Assert.Equal("second", Dequeue(received));
             updater.Active = false;
+            // The second item comes in the tick of the first update and still waits.
+            Assert.True(calledAt[1] - calledAt[0] >= 250);
         }
 
         private static T Dequeue<T>(BlockingQueue<T> queue)
@@ -100,6 +107,16 @@ namespace Tests
             var remaining = watch.CalcEstimatedTimeRemaining(1, 4, false);
             Assert.InRange(remaining.TotalMilliseconds, 3 * watch.ElapsedMilliseconds * 0.8, 3 * watch.ElapsedMilliseconds * 1.2);
             Assert.Equal(TimeSpan.Zero, watch.CalcEstimatedTimeRemaining(4, 4));
+
+            // The moving median keeps the last ten values: the first of six whole-step values drops
+            // out, leaving five whole-step and five half-step values.
+            watch.Reset();
+            watch.Start();
+            Thread.Sleep(100);
+            watch.Stop();
+            for (int i = 0; i < 11; i++)
+                remaining = watch.CalcEstimatedTimeRemaining(i < 6 ? 1 : 2, 4);
+            Assert.InRange(remaining.TotalMilliseconds, 1.5 * watch.ElapsedMilliseconds - 1, 1.5 * watch.ElapsedMilliseconds + 1);
         }
     }
 }

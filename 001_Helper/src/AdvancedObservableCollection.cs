@@ -69,8 +69,8 @@ namespace Helper
 
         protected override void SetItem(int index, T item)
         {
-            // The replaced item's handlers are not detached here, so it can keep raising Replace
-            // events for whatever item is at its index.
+            // The replaced item's handlers come off, as in RemoveItem.
+            RemoveEventsFromItem(this[index]);
             AddEventsToItem(item);
 
             base.SetItem(index, item);

@@ -221,9 +221,9 @@ namespace Helper
 
                         int delay;
                         // The delegate's return value is taken as a TickCount timestamp. The delay
-                        // pads the gap since then up to minimumInterval; "now > lastUpdatedAt"
+                        // pads the gap since then up to minimumInterval; "now >= lastUpdatedAt"
                         // skips padding after a TickCount wraparound.
-                        if (minimumInterval >= 0 && now > lastUpdatedAt)
+                        if (minimumInterval >= 0 && now >= lastUpdatedAt)
                             delay = minimumInterval - (now - lastUpdatedAt);
                         else
                             delay = 0;

@@ -45,7 +45,7 @@ namespace Helper
             bool isInterface = typeof(T).IsInterface;
 
             // Analyze properties
-            PropertyInfo[] pis = isInterface ? typeof(T).GetProperties() : typeof(T).GetProperties(BindingFlags.Public);
+            PropertyInfo[] pis = isInterface ? typeof(T).GetProperties() : typeof(T).GetProperties(BindingFlags.Public | BindingFlags.Instance);
             foreach(PropertyInfo pi in pis)
             {
                 // Value-type properties start at their type's default rather than null, so
@@ -57,7 +57,7 @@ namespace Helper
             }
 
             // Analyze methods
-            MethodInfo[] mis = isInterface ? typeof(T).GetMethods() : typeof(T).GetMethods(BindingFlags.Public);
+            MethodInfo[] mis = isInterface ? typeof(T).GetMethods() : typeof(T).GetMethods(BindingFlags.Public | BindingFlags.Instance);
             foreach (MethodInfo mi in mis)
             {
                 // Dictionary.Add throws ArgumentException on a repeated name, so overloaded
@@ -66,7 +66,7 @@ namespace Helper
             }
 
             // Analyze events
-            EventInfo[] evis = isInterface ? typeof(T).GetEvents() : typeof(T).GetEvents(BindingFlags.Public);
+            EventInfo[] evis = isInterface ? typeof(T).GetEvents() : typeof(T).GetEvents(BindingFlags.Public | BindingFlags.Instance);
             foreach(EventInfo evi in evis)
             {
                 m_eventDict.Add(evi.Name, new EventState { Descriptor = evi, Delegates = new List<Delegate>() });

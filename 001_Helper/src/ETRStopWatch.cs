@@ -49,7 +49,7 @@ namespace Helper
         /// <param name="elapsedTimePerStep"></param>
         private void EnqueueValue(double elapsedTimePerStep)
         {
-            if (m_history.Count > MAX_QUEUE_SIZE)
+            if (m_history.Count >= MAX_QUEUE_SIZE)
             {
                 m_history.Dequeue();
             }

@@ -125,7 +125,8 @@ namespace Helper
         /// <returns></returns>
         public static Boolean OnlyOperationCanceledExceptions(this AggregateException ex)
         {
-            return (ex.Flatten().InnerExceptions.Distinct().SingleOrDefault() is OperationCanceledException);
+            var innerExceptions = ex.Flatten().InnerExceptions;
+            return innerExceptions.Count > 0 && innerExceptions.All(inner => inner is OperationCanceledException);
         }
         /// <summary>
         /// flattens an exception and returns an enumerable

@@ -42,25 +42,25 @@ namespace Helper
         {
             // Comparison relies on ImageFormat equality by Guid, so any Tiff instance maps to
             // ".tif" even though "tiff" is also accepted on input.
-            if (imageFormat == ImageFormat.Tiff)
+            if (imageFormat.Equals(ImageFormat.Tiff))
                 return ".tif";
 
-            if (imageFormat == ImageFormat.Jpeg)
+            if (imageFormat.Equals(ImageFormat.Jpeg))
                 return ".jpg";
 
-            if (imageFormat == ImageFormat.Bmp)
+            if (imageFormat.Equals(ImageFormat.Bmp))
                 return ".bmp";
 
-            if (imageFormat == ImageFormat.Emf)
+            if (imageFormat.Equals(ImageFormat.Emf))
                 return ".emf";
 
-            if (imageFormat == ImageFormat.Gif)
+            if (imageFormat.Equals(ImageFormat.Gif))
                 return ".gif";
 
-            if (imageFormat == ImageFormat.Wmf)
+            if (imageFormat.Equals(ImageFormat.Wmf))
                 return ".wmf";
 
-            if (imageFormat == ImageFormat.Png)
+            if (imageFormat.Equals(ImageFormat.Png))
                 return ".png";
 
             // Formats outside the seven listed, such as Icon or Exif, throw instead of returning a

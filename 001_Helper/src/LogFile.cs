@@ -71,7 +71,8 @@ namespace Helper
                 {
                     if (!m_disposed && (m_enabled != value))
                     {
-                        m_enabled = value; changed = true;
+                        // Disabling takes effect only after the flush below.
+                        m_enabled |= value; changed = true;
                         writeQueueToFileThread = m_writeQueueToFileThread;
                     }
                 }
@@ -88,9 +89,10 @@ namespace Helper
                     }
                     else
                     {
-                        // Flush first so messages already queued are written before the writer
-                        // thread is told to stop.
+                        // Flush first, while still enabled, so messages already queued are written
+                        // before the writer thread is told to stop.
                         Flush();
+                        lock (SyncRoot) { m_enabled = false; }
                         if (writeQueueToFileThread != null && writeQueueToFileThread.IsAlive)
                         {
                             lock (SyncRoot)

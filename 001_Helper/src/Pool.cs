@@ -82,6 +82,7 @@ namespace Helper
             bool result = m_stack.TryPop(out obj);
             if (result)
             {
+                IncGetObjectCount();
                 if (m_objectSize > 0)
                 {
                     // Lowers the tracked size, so the pool can accept a new object later.
@@ -113,6 +114,7 @@ namespace Helper
                     new_value, old_value) != old_value);
             }
 
+            IncReleaseObjectCount();
             m_stack.Push(obj);
         }
 
@@ -143,9 +145,9 @@ namespace Helper
                 }
             }
 
-            // m_pooledSize is not reset here, so after Clear the tracked size no longer matches
-            // the stack.
             m_stack.Clear();
+            Interlocked.Exchange(ref m_pooledSize, 0);
+            ResetObjectCounts();
         }
 
         public int ObjectSize

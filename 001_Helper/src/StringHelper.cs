@@ -60,7 +60,7 @@ public static class StringHelper
         {
             // The integer part sets how many digits are already used. For 123.456 with 5 relevant
             // digits, "123" takes 3, which leaves 2 fractional places, giving "123.46".
-            string valStr = Math.Truncate(value).ToString();
+            string valStr = Math.Truncate(Math.Abs(value)).ToString();
             // A zero integer part counts as no digits, so 0.012345 with 3 relevant digits keeps 3
             // fractional places and gives "0.012".
             int truncated = valStr == "0" ? 0 : valStr.Length;

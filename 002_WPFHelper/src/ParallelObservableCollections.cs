@@ -327,7 +327,7 @@ namespace WPFHelper
                                         listItem[listIndex] = managedList[i + 1];
                                         newItem.Add(listItem);
                                         oldItem = new ParallelItem();
-                                        listItem = this[e.NewStartingIndex];
+                                        listItem = this[i];
                                         oldItem.Add(listItem);
                                         CollectionChanged(this, new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Replace, oldItem, newItem, i));
                                     }
@@ -348,14 +348,15 @@ namespace WPFHelper
                             {
                                 if (e.NewStartingIndex < managedList.Count - 1)
                                 {
-                                    for (int i = e.NewStartingIndex; i < count; i++)
+                                    // Rows past the sender's new end did not change; its last row held null before.
+                                    for (int i = e.NewStartingIndex; i < managedList.Count; i++)
                                     {
                                         ParallelItem newItem = new ParallelItem();
                                         IList listItem = this[i];
-                                        listItem[listIndex] = managedList[i + 1];
+                                        listItem[listIndex] = i + 1 < managedList.Count ? managedList[i + 1] : null;
                                         newItem.Add(listItem);
                                         ParallelItem oldItem = new ParallelItem();
-                                        listItem = this[e.NewStartingIndex];
+                                        listItem = this[i];
                                         oldItem.Add(listItem);
                                         CollectionChanged(this, new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Replace, oldItem, newItem, i));
                                     }
