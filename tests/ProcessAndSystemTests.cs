@@ -16,13 +16,13 @@ namespace Tests
         [Fact]
         public async Task ProcessesRunWithTheirOutputAndExitCodes()
         {
-            var lines = new List<string>();
-            // The process outlives its output: RunAsync disposes it on Exited, which would end the reading.
-            var info = new ProcessStartInfo("sh", "-c \"echo hello; sleep 1\"") { UseShellExecute = false, RedirectStandardOutput = true };
-            await ProcessHelper.RunAsync(info, null, (s, e) => { if (e.Data != null) lock (lines) lines.Add(e.Data); });
-            // Exited may still come before the last output line is handed on: wait for the line.
-            Assert.True(System.Threading.SpinWait.SpinUntil(() => { lock (lines) return lines.Count > 0; }, 10000));
-            Assert.Equal(new[] { "hello" }, lines);
+            for (int i = 0; i < 10; i++)
+            {
+                var lines = new List<string>();
+                var info = new ProcessStartInfo("sh", "-c \"echo alpha; echo beta\"") { UseShellExecute = false, RedirectStandardOutput = true };
+                await ProcessHelper.RunAsync(info, null, (s, e) => { if (e.Data != null) lock (lines) lines.Add(e.Data); });
+                Assert.Equal(new[] { "alpha", "beta" }, lines);
+            }
 
             var failing = new ProcessStartInfo("false") { UseShellExecute = false };
             var exc = await Assert.ThrowsAsync<Exception>(() => ProcessHelper.RunAsync(failing));

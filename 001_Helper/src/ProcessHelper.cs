@@ -3,6 +3,7 @@ using System;
 using System.ComponentModel;
 using System.Diagnostics;
 using System.Runtime.InteropServices;
+using System.Threading;
 using System.Threading.Tasks;
 
 namespace Helper
@@ -29,6 +30,8 @@ namespace Helper
             // log.
             LogInstance.Operation.Info(processStartInfo.Verb+ " " + processStartInfo.FileName + " " + processStartInfo.Arguments);
             var tcs = new TaskCompletionSource<bool>();
+            // Exited may be raised before asynchronous reading has begun; the handler waits for it.
+            var readingBegun = new ManualResetEventSlim();
 
             Process process = new Process
             {
@@ -40,6 +43,9 @@ namespace Helper
             {
                 process.Exited += (sender, args) =>
                 {
+                    readingBegun.Wait();
+                    // With asynchronous reading begun, this returns only once all output has been handed on.
+                    process.WaitForExit();
                     LogInstance.Operation.Info($"Process exit Code: {process.ExitCode}");
                     // Without a check function, only exit code 0 counts as success.
                     var isProcessStatusOk = isProcessReturnValueOK?.Invoke(process.ExitCode) ?? process.ExitCode == 0;
@@ -66,6 +72,7 @@ namespace Helper
                 // in processStartInfo.
                 if(null!=outputDataReceivedEventHandler)
                     process.BeginOutputReadLine();
+                readingBegun.Set();
             }
             catch (Win32Exception e) when (e.NativeErrorCode == 1223)  // user denied UAC elevation prompt
             {
