@@ -30,6 +30,15 @@ namespace Tests
             Assert.Contains(NotifyCollectionChangedAction.Add, actions);
             Assert.Throws<System.InvalidOperationException>(() => parallel[4]);
 
+            // Clear reports the new Count and lets go of the lists, whose changes reach it no more.
+            var changed = new List<string>();
+            parallel.PropertyChanged += (s, e) => changed.Add(e.PropertyName);
+            parallel.Clear();
+            actions.Clear();
+            numbers.Add(5);
+            Assert.Equal(new[] { "Count" }, changed);
+            Assert.Empty(actions);
+
             // An insert in the middle of a list reports each shifted row as it reads now and before.
             var a = new ObservableCollection<string> { "a0", "a1", "a2" };
             var b = new ObservableCollection<string> { "b0", "b1", "b2", "b3", "b4" };

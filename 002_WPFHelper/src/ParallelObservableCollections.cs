@@ -83,9 +83,18 @@ namespace WPFHelper
 
         public void Clear()
         {
+            int currentCount = this.Count;
+            foreach (INotifyCollectionChanged notifyableCollection in m_managedLists.OfType<INotifyCollectionChanged>())
+            {
+                notifyableCollection.CollectionChanged -= OnManagedListCollectionChanged;
+            }
             m_managedLists.Clear();
 
             // With all lists removed, Count becomes 0, and listeners get a Reset.
+            if (currentCount != 0)
+            {
+                PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(Count)));
+            }
             CollectionChanged?.Invoke(this, new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset));
         }
 
