@@ -72,10 +72,11 @@ namespace DeviceSettingsDatabase
             // GetManifestResourceStream returns null and the StreamReader constructor throws at
             // the first enumeration.
             string resName = $"DeviceSettingsDatabase.Resources.OperationSpectrum.{operationSpectrumFileName}";
-            var reader = new StreamReader(assembly.GetManifestResourceStream(resName));
-
-            foreach ((float, float) vals in GetValues(reader))
-                yield return vals;
+            using (var reader = new StreamReader(assembly.GetManifestResourceStream(resName)))
+            {
+                foreach ((float, float) vals in GetValues(reader))
+                    yield return vals;
+            }
 
             yield break;
         }

@@ -64,7 +64,7 @@ namespace FluorescenceViewer.Models
             {
                 result.Add(new FluorophoreInfo
                 {
-                    Name = (n == null) ? NA : n.Trim(),
+                    Name = string.IsNullOrEmpty(n) ? NA : n.Trim(),
                     Apps = string.IsNullOrEmpty(a) ? NA : a,
                     Notes = string.IsNullOrEmpty(no) ? NA : no.Trim()
                 });
@@ -72,7 +72,7 @@ namespace FluorescenceViewer.Models
                 // cells" and "Apoptosis". Empty pieces are skipped.
                 foreach (var app in a.Split(','))
                 {
-                    if(app!= String.Empty  && app != NA) Applications.Add(app.Trim());
+                    if(!string.IsNullOrWhiteSpace(app)  && app != NA) Applications.Add(app.Trim());
                 }
             }
             return result;

@@ -241,7 +241,7 @@ namespace FluorescenceViewer.ViewModels
 
         /// <summary>
         /// Deselecting each fluorophore fires its handler, which removes its series. Notes already
-        /// on the chart are kept, and one more watermark annotation is added.
+        /// on the chart are kept, and the watermark is added only when it is missing.
         /// </summary>
         void ClearChart(object param)
         {
@@ -779,7 +779,8 @@ namespace FluorescenceViewer.ViewModels
 
         public void AddWatermark()
         {
-            AnnotationViewModels.Add(new WatermarkAnnotationViewModel());
+            if (!AnnotationViewModels.OfType<WatermarkAnnotationViewModel>().Any())
+                AnnotationViewModels.Add(new WatermarkAnnotationViewModel());
         }
 
         /// <summary>
