@@ -44,13 +44,17 @@ namespace Tests
             int Speed { get; set; }
             string Name { get; }
             int Double(int value);
+            int Double(int value, int times);
         }
 
-        private class Device : IDevice
+        private class Device : IDevice, INotifyPropertyChanged
         {
+            public event PropertyChangedEventHandler PropertyChanged;
             public int Speed { get; set; }
-            public string Name => "stage";
+            public string Name { get; private set; } = "stage";
             public int Double(int value) => 2 * value;
+            public int Double(int value, int times) => value << times;
+            public void Rename(string name) { Name = name; PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(null)); }
         }
 
         private class Proxy : DelayedDynamicObject<IDevice>
@@ -94,6 +98,8 @@ namespace Tests
             Assert.Equal(6, proxy.Double(3));
             Assert.Equal("stage", proxy.GetPropertyValue("Name"));
             Assert.Throws<InvalidOperationException>(() => proxy.SetPropertyValue("x", "Name"));
+            device.Rename("table");
+            Assert.Equal("table", proxy.GetPropertyValue("Name"));
             var ofClass = new DelayedDynamicObject<Device>();
             ofClass.SetPropertyValue(7, "Speed");
             ofClass.Target = device;

@@ -43,6 +43,12 @@ namespace Tests
                 Assert.Equal("a number", read["Count"].Description);
                 Assert.Equal(3, read.GetSubConfigurationFromTree(@"Root\Mid\Leaf")["Depth"].ValueAsInt);
                 Assert.Throws<MelronoValueCheckException>(() => read["Count"].Value = 11);
+
+                // An empty configuration is written as one element, not nested in itself.
+                var serializer = new System.Xml.Serialization.XmlSerializer(typeof(Configuration));
+                var xml = new StringWriter();
+                serializer.Serialize(xml, new Configuration("Empty"));
+                Assert.Single(System.Xml.Linq.XDocument.Parse(xml.ToString()).Descendants());
             }
             finally
             {
@@ -77,6 +83,11 @@ namespace Tests
             target["Count"].Value = 1;
             target.CopyValues(cfg);
             Assert.Equal(4, target["Count"].Value);
+
+            // A replaced sub-configuration keeps its place.
+            target.AddSubConfiguration(new Configuration("Last"));
+            target.ReplaceSubConfiguration(new Configuration("Mid"), false);
+            Assert.Equal(new[] { "Mid", "Last" }, System.Linq.Enumerable.Select(target.SubConfigurations, c => c.Name));
         }
 
         [Fact]
@@ -108,12 +119,17 @@ namespace Tests
                     writer.WriteObject(new byte[] { 1, 2, 3, 250 });
                     writer.WriteObject(new[] { 'a', 'ü' });
                     writer.WriteObject(7);
+                    writer.WriteObject(new System.Collections.Generic.List<DayOfWeek> { DayOfWeek.Friday });
+                    writer.WriteObject(new Version(1, 2));
                 }
                 stream.Position = 0;
                 var reader = SerializationReader.GetReader(stream);
                 Assert.Equal(new byte[] { 1, 2, 3, 250 }, reader.ReadObject());
                 Assert.Equal(new[] { 'a', 'ü' }, reader.ReadObject());
                 Assert.Equal(7, reader.ReadObject());
+                Assert.Equal(new System.Collections.Generic.List<DayOfWeek> { DayOfWeek.Friday }, reader.ReadObject());
+                // A class that is not the program's is not built from a stream.
+                Assert.Throws<System.Runtime.Serialization.SerializationException>(() => reader.ReadObject());
             }
         }
 
@@ -128,6 +144,33 @@ namespace Tests
             var settings = new CameraSettings(cfg);
             Assert.Equal(4, settings.Binning);
             Assert.Equal(12.5, ((System.Collections.Generic.IDictionary<string, double>)settings)["Exposure"]);
+
+            // Another type loads a configuration of the same class name with its own setter; a
+            // nested type with a null text and a null list saves, and a TimeSpan is parsed.
+            var second = new SecondCamera(cfg);
+            Assert.Equal(12.5, second.Exposure);
+            second.Cameras = null;
+            var secondCfg = second.GetConfiguration();
+            Assert.Equal("", secondCfg["Lens"].Value);
+            secondCfg["Delay"].Value = "00:00:05";
+            Assert.Equal(TimeSpan.FromSeconds(5), new SecondCamera(secondCfg).Delay);
+        }
+
+        [Configuration(Name = "Camera")]
+        public class SecondCamera : ConfigItemAdapter
+        {
+            public SecondCamera(Configuration cfg) : base(cfg) { }
+
+            [ConfigItem("Exposure", "exposure in ms", CfgItemType.cfgDouble)]
+            public double Exposure { get; set; }
+
+            [ConfigItem("Lens", "lens name", CfgItemType.cfgString)]
+            public string Lens { get; set; }
+
+            [ConfigItem("Delay", "delay before exposure", CfgItemType.cfgString)]
+            public TimeSpan Delay { get; set; }
+
+            public System.Collections.Generic.IEnumerable<CameraSettings> Cameras { get; set; }
         }
     }
     [Configuration(Name = "Camera", Class = "Tests.CameraSettings")]

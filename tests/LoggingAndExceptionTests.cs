@@ -20,6 +20,17 @@ namespace Tests
             return dir;
         }
 
+        private class CountingLogFile : LogFile
+        {
+            public int Calls;
+            public CountingLogFile(string path, string name) : base(path, name) { }
+            protected override StreamWriter GetStreamWriter()
+            {
+                System.Threading.Interlocked.Increment(ref Calls);
+                return base.GetStreamWriter();
+            }
+        }
+
         [Fact]
         public void LogFilesWriteTextAndXml()
         {
@@ -45,6 +56,19 @@ namespace Tests
                     log.WriteLine("last words");
                 }
                 Assert.Contains("last words", File.ReadAllText(Directory.GetFiles(dir).Single(f => f.EndsWith("quick_00.log"))));
+
+                // A line queued while the folder is missing waits for it without spinning.
+                string later = Path.Combine(dir, "later");
+                using (var log = new CountingLogFile(later, "late"))
+                {
+                    log.Enabled = true;
+                    log.WriteLine("waited");
+                    System.Threading.Thread.Sleep(500);
+                    Assert.InRange(System.Threading.Volatile.Read(ref log.Calls), 0, 50);
+                    Directory.CreateDirectory(later);
+                    Assert.True(log.Flush());
+                }
+                Assert.Contains("waited", File.ReadAllText(Path.Combine(later, "late_00.log")));
 
                 using (var xml = new LogFileXML(dir, "events"))
                 {

@@ -12,6 +12,8 @@ namespace Tests
     {
         private class Blob : Dictionary<string, double> { }
 
+        private class Stamp { public DateTime Time; public DayOfWeek Day; }
+
         [Fact]
         public void PoolsHandOutAndTakeBackArraysAndObjects()
         {
@@ -43,6 +45,9 @@ namespace Tests
             var list = objects.GetObject<List<int>>();
             objects.ReleaseObject(list);
             Assert.Same(list, objects.GetObject<List<int>>());
+            var stamp = objects.GetObject<Stamp>();
+            objects.ReleaseObject(stamp);
+            Assert.Same(stamp, objects.GetObject<Stamp>());
         }
 
         [Fact]

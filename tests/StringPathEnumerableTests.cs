@@ -50,6 +50,7 @@ namespace Tests
             Assert.True("a\0b".HasInvalidPathChars());
             Assert.False("a_b".HasInvalidFileChars());
             Assert.Equal(("/data/runs", "exp1"), PathHelper.SplitExperimentNameFromPath("/data/runs/exp1"));
+            Assert.Equal("logs/" + Environment.GetFolderPath(Environment.SpecialFolder.UserProfile) + "/app", PathHelper.ExpandEnvironmentVariables("logs/%UserProfile%/app"));
 
             string dir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
             Directory.CreateDirectory(dir);

@@ -61,6 +61,7 @@ namespace Helper
                         else
                         {
                             m_queue.Clear();
+                            m_updateEvent.Reset();
                             // Pending items are dropped on deactivation; the worker ends when it
                             // next sees the cancel event.
                             m_cancelEvent.Set();

@@ -60,9 +60,9 @@ namespace Helper
             MethodInfo[] mis = isInterface ? typeof(T).GetMethods() : typeof(T).GetMethods(BindingFlags.Public | BindingFlags.Instance);
             foreach (MethodInfo mi in mis)
             {
-                // Dictionary.Add throws ArgumentException on a repeated name, so overloaded
-                // methods make the constructor throw.
-                m_methodDict.Add(mi.Name, mi);
+                // An overloaded method is kept under its name with its first overload only.
+                if (!m_methodDict.ContainsKey(mi.Name))
+                    m_methodDict.Add(mi.Name, mi);
             }
 
             // Analyze events
@@ -157,6 +157,14 @@ namespace Helper
         /// </summary>
         private void Notifyable_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
+            // A null or empty name means that all properties changed.
+            if (string.IsNullOrEmpty(e.PropertyName))
+            {
+                foreach (string name in m_propertyDict.Keys)
+                    Notifyable_PropertyChanged(sender, new PropertyChangedEventArgs(name));
+                return;
+            }
+
             PropertyState ps;
             if (m_propertyDict.TryGetValue(e.PropertyName, out ps))
             {

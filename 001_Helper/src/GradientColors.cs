@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Windows.Media;
 
@@ -17,10 +18,10 @@ namespace Helper
         /// <returns></returns>
         public static IEnumerable<Color> GetGradients(Color startColor, Color endColor, int steps)
         {
-            Color stepper = Color.FromArgb((byte)((endColor.A - startColor.A) / (steps - 1)),
-                                           (byte)((endColor.R - startColor.R) / (steps - 1)),
-                                           (byte)((endColor.G - startColor.G) / (steps - 1)),
-                                           (byte)((endColor.B - startColor.B) / (steps - 1)));
+            Color stepper = Color.FromArgb((byte)((endColor.A - startColor.A) / Math.Max(steps - 1, 1)),
+                                           (byte)((endColor.R - startColor.R) / Math.Max(steps - 1, 1)),
+                                           (byte)((endColor.G - startColor.G) / Math.Max(steps - 1, 1)),
+                                           (byte)((endColor.B - startColor.B) / Math.Max(steps - 1, 1)));
             for (int i = 0; i < steps; i++)
             {
                 yield return Color.FromArgb((byte)(startColor.A + (stepper.A * i)),

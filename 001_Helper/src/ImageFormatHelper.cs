@@ -19,9 +19,9 @@ namespace Helper
         /// <returns>ImageCodecInfo.</returns>
         public static ImageCodecInfo GetEncoder(ImageFormat format)
         {
-            // Matching is on FormatID against installed decoders; null comes back when no codec
+            // Matching is on FormatID against installed encoders; null comes back when no codec
             // matches the format.
-            var codecs = ImageCodecInfo.GetImageDecoders();
+            var codecs = ImageCodecInfo.GetImageEncoders();
             foreach (var codec in codecs)
             {
                 if (codec.FormatID == format.Guid)

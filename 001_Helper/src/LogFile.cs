@@ -30,6 +30,8 @@ namespace Helper
         private string m_fileExt;
         private System.Threading.Thread m_writeQueueToFileThread;
         private System.Threading.ManualResetEvent m_stopEvent;
+        // After an error while queueing, this many further messages are skipped.
+        private int m_skipUntil;
         private object m_syncRoot;
         private bool m_disposed;
 
@@ -431,7 +433,6 @@ namespace Helper
         /// </summary>
         public virtual void WriteLine(string text)
         {
-            int skipUntil = 0;
             bool skip = false;
             if (!m_enabled || (text == null)) return;
             try
@@ -464,12 +465,12 @@ namespace Helper
                         {
                             try
                             {
-                                if (skipUntil <= 0)
+                                if (m_skipUntil <= 0)
                                 {
                                     string deviewViewText = CreateDebugViewLine(text, now);
                                     msgQueue.Enqueue(deviewViewText);
                                 }
-                                else if (--skipUntil <= 0)
+                                else if (--m_skipUntil <= 0)
                                 {
                                     msgQueue.Enqueue("  ------------------------------------------");
                                     msgQueue.Enqueue("  -- Skipped some log entries after error --");
@@ -481,7 +482,7 @@ namespace Helper
                             }
                             catch (Exception ex)
                             {
-                                skipUntil = 1000;
+                                m_skipUntil = 1000;
                                 LogInstance.Operation.Error(ex);
                             }
                         }
@@ -533,11 +534,14 @@ namespace Helper
                 while (atWork)
                 {
                     int count;
+                    // Set when no writer can be had, e.g. while the folder is missing; the thread
+                    // then waits below before it tries again.
+                    bool noWriter = false;
                     lock (messageQueue.SyncRoot)
                     {
                         count = messageQueue.Count;
                     }
-                    while (count > 0)
+                    while (count > 0 && !noWriter)
                     {
                         //Purpose: Look for written items 
                         int pendingTraceHeartBeatCount = this.StreamWriterItemCheckCount;
@@ -553,6 +557,7 @@ namespace Helper
                             {
                                 // Try to take an item
                                 object item;
+                                bool notice = false;
                                 lock (messageQueue.SyncRoot)
                                 {
                                     count = messageQueue.Count;
@@ -570,6 +575,7 @@ namespace Helper
                                         // A single notice replaces the dropped entries and goes
                                         // through the normal write path below.
                                         item = deviewViewText;
+                                        notice = true;
                                     }
                                     else if (count > 0) item = messageQueue.Peek();
                                     else item = null;
@@ -591,12 +597,13 @@ namespace Helper
                                         written = true;
                                         lock (messageQueue.SyncRoot)
                                         {
-                                            messageQueue.Dequeue();
+                                            // The notice was never queued, so nothing is taken for it.
+                                            if (!notice) messageQueue.Dequeue();
                                             count = messageQueue.Count;
                                         }
                                         pendingTraceHeartBeatCount--;
                                     }
-                                    else pendingTraceHeartBeatCount = 0;
+                                    else { pendingTraceHeartBeatCount = 0; noWriter = true; }
                                 }
                             }
                         }
@@ -618,7 +625,7 @@ namespace Helper
                         {
                             count = messageQueue.Count;
                         }
-                        if (count == 0)
+                        if (count == 0 || noWriter)
                         {
                             System.Threading.WaitHandle[] waitHandlesNow = waitHandles;
                             // WaitAny returns 258 (WaitHandle.WaitTimeout) only when neither event
@@ -691,8 +698,11 @@ namespace Helper
                         if (disposing)
                         {
                             m_streamWriter.Dispose();
-                            m_stopEvent.Dispose();
                         }
+                    }
+                    if (disposing)
+                    {
+                        m_stopEvent?.Dispose();
                     }
                     m_msgQueue = null;
                     m_streamWriter = null;

@@ -57,10 +57,10 @@ namespace Helper
                 {
                     // FileMode.Create overwrites any existing archive at the indexed path.
                     m_zipArchive = ZipArchive.OpenOnFile(IndexedPathName, FileMode.Create, FileAccess.ReadWrite, FileShare.None, false);
-                    // Rewinds the buffer so a new archive does not start with text left from
+                    // Empties the buffer so a new archive does not start with text left from
                     // before.
                     lock (m_logStreamWriter)
-                        m_logStream.Position = 0L;
+                        m_logStream.SetLength(0L);
                 }
                 return m_logStreamWriter;
             }

@@ -106,7 +106,7 @@ namespace Helper
                 m_first = false;
                 m_currentEnumerator = m_enumerators.GetEnumerator();
             }
-            else if (m_currentEnumerator.Current.MoveNext())
+            else if (m_currentEnumerator.Current?.MoveNext() == true)
                 return true;
 
             while (m_currentEnumerator.MoveNext())

@@ -280,7 +280,7 @@ namespace Helper
                 if (Enum.TryParse(id, out SpecialFolder specialFolder))
                 {
                     string path = Environment.GetFolderPath(specialFolder);
-                    converted = (first > 0 ? converted.Substring(0, first - 1) : "") + path + converted.Substring(second + 1);
+                    converted = (first > 0 ? converted.Substring(0, first) : "") + path + converted.Substring(second + 1);
                     start = first;
                 }
                 else

@@ -135,9 +135,8 @@ namespace Helper
 
         public void Clear()
         {
-            // Checks the declared type T; with T as object this test fails, so pooled objects are
-            // not disposed.
-            if (typeof(T).GetInterface("IDisposable") != null && m_stack != null)
+            // Each pooled object that is disposable is disposed, whatever T is declared as.
+            if (m_stack != null)
             {
                 foreach (var obj in m_stack)
                 {

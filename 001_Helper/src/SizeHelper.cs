@@ -6,8 +6,8 @@ namespace Helper
     public static class SizeHelper
     {
         /// <summary>
-        /// A rough estimate: only fields declared on this type count, base class fields are left
-        /// out, and padding is ignored.
+        /// A rough estimate: only instance fields declared on this type count, base class fields
+        /// are left out, and padding is ignored.
         /// </summary>
         public static int GetApproximateSize(this System.Type type)
         {
@@ -15,12 +15,21 @@ namespace Helper
             TypeInfo typeInfo = type.GetTypeInfo();
             foreach (var field in typeInfo.DeclaredFields)
             {
-                System.Type fieldType = field.FieldType;
-                if (fieldType.IsValueType)
+                if (field.IsStatic)
                 {
-                    // Marshal.SizeOf uses the unmanaged size and throws for value types it cannot
-                    // marshal, such as generic structs.
-                    size += Marshal.SizeOf(fieldType);
+                    continue;
+                }
+
+                System.Type fieldType = field.FieldType;
+                if (fieldType.IsEnum)
+                {
+                    size += Marshal.SizeOf(System.Enum.GetUnderlyingType(fieldType));
+                }
+                else if (fieldType.IsValueType)
+                {
+                    // Marshal.SizeOf uses the unmanaged size. Value types it cannot marshal, such
+                    // as DateTime or generic structs, count their instance fields instead.
+                    size += fieldType.IsPrimitive || !(fieldType.IsAutoLayout || fieldType.IsGenericType) ? Marshal.SizeOf(fieldType) : GetApproximateSize(fieldType);
                 }
                 else
                 {

@@ -82,7 +82,10 @@ namespace Helper.Config
 
         public object GetPropValue(ConfigItemAdapter source)
         {
-            return m_getMethod?.Invoke(source) ?? throw new InvalidOperationException();
+            if (m_getMethod == null)
+                throw new InvalidOperationException();
+
+            return m_getMethod(source);
         }
 
         public void SetPropValue(ConfigItemAdapter dest, object value)

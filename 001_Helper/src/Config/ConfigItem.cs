@@ -312,6 +312,8 @@ namespace Helper.Config
                         return text != null ? DateTime.Parse(text, s_inv, DateTimeStyles.RoundtripKind) : Convert.ToDateTime(value, s_inv);
                     case CfgItemType.cfgCurve:
                         return (ConfigItemValue_Curve)value;
+                    case CfgItemType.cfgString:
+                        return Convert.ToString(value, s_inv);
                     default:
                         if (value == null)
                             throw new InvalidCastException();

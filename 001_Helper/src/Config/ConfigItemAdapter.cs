@@ -34,10 +34,10 @@ namespace Helper.Config
 
         private static readonly object s_setPropsDictLock = new object();
         /// <summary>
-        /// Keyed by the class name stored in the file, so two adapter types loaded from files that
-        /// carry the same class name share one compiled setter.
+        /// Keyed by the adapter type, so two adapter types loaded from files that carry the same
+        /// class name each compile their own setter.
         /// </summary>
-        private static readonly Dictionary<string, Action<ConfigItemAdapter, Configuration>> s_setPropsDict = new Dictionary<string, Action<ConfigItemAdapter, Configuration>>();
+        private static readonly Dictionary<Type, Action<ConfigItemAdapter, Configuration>> s_setPropsDict = new Dictionary<Type, Action<ConfigItemAdapter, Configuration>>();
 
         private static readonly AttributeCache<ConfigurationAttribute> s_configAttribCache = new AttributeCache<ConfigurationAttribute>();
 
@@ -400,10 +400,9 @@ namespace Helper.Config
 
                 lock (s_setPropsDictLock)
                 {
-                    if (!s_setPropsDict.TryGetValue(className, out setProperties))
+                    var type = this.GetType();
+                    if (!s_setPropsDict.TryGetValue(type, out setProperties))
                     {
-                        var type = this.GetType();
-
                         var instance = Expression.Parameter(typeof(ConfigItemAdapter));
                         var paramConfig = Expression.Parameter(typeof(Configuration));
                         var sequence = new List<Expression>();
@@ -478,12 +477,12 @@ namespace Helper.Config
 
                         setProperties = setPropertiesExp.Compile();
 
-                        s_setPropsDict.Add(className, setProperties);
+                        s_setPropsDict.Add(type, setProperties);
                     }
                 }
 
-                // The delegate cast its instance to the type that first compiled it. Another type
-                // registered under the same class name would fail that cast.
+                // Each type compiles its own setter, so types whose configurations carry the same
+                // class name do not share one.
                 setProperties?.Invoke(this, cfg);
             }
         }
@@ -506,7 +505,7 @@ namespace Helper.Config
             CfgItemPropertyData propData)
         {
             var getProp = Expression.Property(instance, propData.PropertyName);
-            var parseMethod = propData.PropertyType.GetMethod("Parse", BindingFlags.Static | BindingFlags.Public);
+            var parseMethod = propData.PropertyType.GetMethod("Parse", BindingFlags.Static | BindingFlags.Public, null, new[] { typeof(string) }, null);
             var getValue = Expression.Property(loopVar, "Value");
             // If the property type has no public static Parse(string), parseMethod is null and
             // Expression.Call throws while the setter is being built.
@@ -629,7 +628,7 @@ namespace Helper.Config
                 var type = this.GetType();
 
                 // Only public classes may report a class name. Otherwise this throws.
-                if (!type.IsPublic)
+                if (!type.IsVisible)
                 {
                     throw new MelronoException("To avoid serializing problems, class must be public if using AxProtect!");
                 }
@@ -664,7 +663,7 @@ namespace Helper.Config
                         var val = prop.GetValue(this);
 
                         // Only children whose runtime type has the attribute are written. A null
-                        // list property makes the foreach throw.
+                        // list property writes none.
                         if (val is IConfigurableObject obj)
                         {
                             if (s_configAttribCache.IsDefined(obj.GetType()))
@@ -672,7 +671,7 @@ namespace Helper.Config
                                 cfg.AddSubConfiguration(obj.GetConfiguration());
                             }
                         }
-                        else if (EnumerableHelper.IsEnumerableOfInterface<IConfigurableObject>(prop.PropertyType))
+                        else if (val != null && EnumerableHelper.IsEnumerableOfInterface<IConfigurableObject>(prop.PropertyType))
                         {
                             foreach (IConfigurableObject objItem in (IEnumerable)val)
                             {

@@ -117,7 +117,8 @@ namespace Helper.Config {
 		public Configuration(Configuration source) : this(source.Name, source.m_className, source.Version, source.m_description, source.m_fileName, source.m_buildTreeFromFile, source.m_requiredPermanent) 
 		{
 			m_ignoreOnSave = source.m_ignoreOnSave;
-            m_xmlCommentLines = source.m_xmlCommentLines;
+            foreach (string line in source.m_xmlCommentLines)
+            { m_xmlCommentLines.Add(line); }
             CopyAll(source);
 		}
 
@@ -263,7 +264,7 @@ namespace Helper.Config {
             System.Xml.XPath.XPathNavigator nav = doc.CreateNavigator();
 
             //Wir faengen in diesem Node an
-            nav.MoveToFirstChild();
+            nav.MoveToChild(System.Xml.XPath.XPathNodeType.Element);
 
             writer.WriteAttributeString("Name", this.Name);
             writer.WriteAttributeString("Class", this.ClassName);
@@ -273,7 +274,7 @@ namespace Helper.Config {
                 writer.WriteAttributeString(CFG_ITEM_VERSION, this.Version);
             }
 
-            nav.MoveToFirstChild();
+            if (!nav.MoveToFirstChild()) { return; }
             do
             {
                 //Den Subtree jeweils dort reinschreiben, ohne artfremde Knoten wie <configuration> drum herum
@@ -418,7 +419,7 @@ namespace Helper.Config {
                             if (index >= 0)
                             {
                                 m_subConfigurations.RemoveAt(index);
-                                m_subConfigurations.Add(newConfig);
+                                m_subConfigurations.Insert(index, newConfig);
                                 changed = true;
                             }
                         }
@@ -430,6 +431,7 @@ namespace Helper.Config {
                         if (newConfig.Parent == null) { newConfig.Parent = this; }
 
                         OnCollectionChanged(NotifyCollectionChangedAction.Replace, new Configuration[] { subCfg }, new Configuration[] { newConfig }, index);
+                        if (destroy) { subCfg.Dispose(); }
                     }
                 }
                 else
@@ -1144,7 +1146,7 @@ namespace Helper.Config {
 
 					if (firstItem == Name)
 					{
-						lock (m_subConfigurations)
+						lock (this)
 						{
 							foreach (Configuration subCfg in m_subConfigurations)
 							{
@@ -1407,7 +1409,7 @@ namespace Helper.Config {
             {
                 case FILE_EXT_SER: 
                 {
-                    using (System.IO.FileStream stream = new System.IO.FileStream(fileName, System.IO.FileMode.Open))
+                    using (System.IO.FileStream stream = new System.IO.FileStream(fileName, System.IO.FileMode.Open, FileAccess.Read, FileShare.Read))
                     {
                         using (System.IO.StreamReader reader = new System.IO.StreamReader(stream, System.Text.Encoding.UTF8))
                         {
@@ -1418,7 +1420,7 @@ namespace Helper.Config {
                 } break;
                 
                 case FILE_EXT_STR:
-                    using (System.IO.FileStream stream = new System.IO.FileStream(fileName, System.IO.FileMode.Open))
+                    using (System.IO.FileStream stream = new System.IO.FileStream(fileName, System.IO.FileMode.Open, FileAccess.Read, FileShare.Read))
                     {
                         using (System.IO.StreamReader textReader = new System.IO.StreamReader(stream, System.Text.Encoding.UTF8))
                         {
@@ -1428,7 +1430,7 @@ namespace Helper.Config {
                     }
                     break;
 
-                case FILE_EXT_CFG: case FILE_EXT_XML: case FILE_EXT_WTP: case ".ops" : case FILE_EXT_APPLICATION_SETTINGS : case ".cpgn":
+                case FILE_EXT_CFG: case FILE_EXT_XML: case FILE_EXT_WTP: case ".ops" : case FILE_EXT_APPLICATION_SETTINGS : case ".cpgn": default:
                 {
                     cfg = await Task.Run(() => new Configuration(fileName, string.Empty, recursive)).ConfigureAwait(false);
                     break;
@@ -1782,7 +1784,7 @@ namespace Helper.Config {
 					absParentPath = absParentFileName;
 				}
 
-				absoluteFileName = absParentPath.TrimEnd(StringHelper.PathSeparators) + "\\" + fileName;
+				absoluteFileName = absParentPath.TrimEnd(StringHelper.PathSeparators) + "\\" + absoluteFileName;
 			}
 
 			return absoluteFileName;

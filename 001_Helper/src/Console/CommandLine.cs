@@ -56,16 +56,18 @@ namespace Helper.Console
 
             if (cmd.ExitCode != 0)
             {
+                string output = stdOutput.ToString();
+                stdOutput.Clear();
                 stdOutput.Append(filename).Append(" ").Append(arguments).Append(" finished with exitcode: ").Append(cmd.ExitCode).AppendLine(".");
                 if (!string.IsNullOrEmpty(stdError))
                 {
                     stdOutput.AppendLine("--- Errors: ------");
                     stdOutput.AppendLine(stdError);
                 }
-                if (stdOutput.Length != 0)
+                if (output.Length != 0)
                 {
                     stdOutput.AppendLine("--- Output: ------");
-                    stdOutput.AppendLine(stdOutput.ToString());
+                    stdOutput.AppendLine(output);
                 }
 
                 cmd.Close();

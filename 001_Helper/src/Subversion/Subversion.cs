@@ -5,7 +5,7 @@ namespace Helper.Subversion
 {
     public class Subversion
     {
-        public static string SVN_DEFAULT_OPTIONS = "--non-interactive --trust-server-cert-failures=unknown-ca";
+        public static string SVN_DEFAULT_OPTIONS = "--non-interactive";
 
         #region Operation Function
 
