@@ -630,7 +630,7 @@ namespace Helper
                             System.Threading.WaitHandle[] waitHandlesNow = waitHandles;
                             // WaitAny returns 258 (WaitHandle.WaitTimeout) only when neither event
                             // was signalled within 50 ms, so either signal ends the loop.
-                            atWork = (System.Threading.WaitHandle.WaitAny(waitHandlesNow, 50) == 258);
+                            atWork = (System.Threading.WaitHandle.WaitAny(waitHandlesNow, 50) == System.Threading.WaitHandle.WaitTimeout);
                         }
                     }
                 }//while (atWork)

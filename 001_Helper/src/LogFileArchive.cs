@@ -24,7 +24,7 @@ namespace Helper
             m_zipArchive = null;
             // Starting capacity of 4 MiB for the text buffer; it still grows past that if more
             // text is written before a close.
-            m_logStream = new MemoryStream((int)(4194304 * 1));
+            m_logStream = new MemoryStream(4194304);
             m_logStreamWriter = new StreamWriter(m_logStream);
             // Lower value than the base class may use, because each queued item can be a whole
             // image or file.

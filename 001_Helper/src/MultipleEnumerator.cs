@@ -85,7 +85,7 @@ namespace Helper
             {
                 // Before the first MoveNext there is no current item, so null is returned.
                 if (m_first) return null;
-                return m_currentEnumerator.Current == null ? null : (T)m_currentEnumerator.Current.Current;
+                return m_currentEnumerator.Current == null ? null : m_currentEnumerator.Current.Current;
             }
         }
 

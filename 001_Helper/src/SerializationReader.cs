@@ -119,12 +119,12 @@ namespace Helper
             {
                 return null;
             }
-            IList<T> tmp = new List<T>(count);
+            IList<T> list = new List<T>(count);
             for(int i=0;i<count;i++)
             {
-                tmp.Add((T)ReadObject());
+                list.Add((T)ReadObject());
             }
-            return tmp;
+            return list;
         }
 
         public IDictionary<T, U> ReadDictionary<T, U>()
@@ -134,12 +134,12 @@ namespace Helper
             {
                 return null;
             }
-            IDictionary<T, U> tmp = new Dictionary<T, U>();
+            IDictionary<T, U> dictionary = new Dictionary<T, U>();
             for (int i = 0; i < count; i++)
             {
-                tmp[(T)ReadObject()] = (U)ReadObject();
+                dictionary[(T)ReadObject()] = (U)ReadObject();
             }
-            return tmp;
+            return dictionary;
         }
         #endregion
 

@@ -519,7 +519,7 @@ namespace Helper.Config
             CfgItemPropertyData propData)
         {
             var getProp = Expression.Property(instance, propData.PropertyName);
-            var method = typeof(TypeDescriptor).GetMethod(nameof(TypeDescriptor.GetConverter), BindingFlags.Static | BindingFlags.Public, (Binder)null, new[] { typeof(Type) }, (ParameterModifier[])null);
+            var method = typeof(TypeDescriptor).GetMethod(nameof(TypeDescriptor.GetConverter), BindingFlags.Static | BindingFlags.Public, null, new[] { typeof(Type) }, null);
             var getEnumType = Expression.Constant(propData.PropertyType);
             var converter = Expression.Call(method,getEnumType);
             // Uses the item's text form because the enum's converter parses names rather than

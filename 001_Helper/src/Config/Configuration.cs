@@ -349,20 +349,20 @@ namespace Helper.Config {
 
                 lock (this)
                 {
-                    if ((object)m_subConfigurations != (object)value)
+                    if (m_subConfigurations != value)
                     {
 
-                        if ((object)m_subConfigurations != null)
+                        if (m_subConfigurations != null)
                         {
                             foreach (Configuration subConfig in m_subConfigurations)
                             {
-                                if ((object)subConfig.Parent == (object)this) { subConfig.Parent = null; }
+                                if (subConfig.Parent == this) { subConfig.Parent = null; }
                             }
                         }
 
                         m_subConfigurations = value;
 
-                        if ((object)m_subConfigurations != null)
+                        if (m_subConfigurations != null)
                         {
                             foreach (Configuration subConfig in m_subConfigurations)
                             {
@@ -401,19 +401,19 @@ namespace Helper.Config {
         /// <param name="destroy"></param>
 		public void ReplaceSubConfiguration(Configuration newConfig, bool AddNotExisiting, bool destroy = true)
         {
-            if ((object)newConfig != null)
+            if (newConfig != null)
             {
                 if (m_disposed) { return; }
                 Configuration subCfg = GetSubConfigurationByName(newConfig.Name);
 
-                if ((object)subCfg != null)
+                if (subCfg != null)
                 {
                     int index = -1;
                     bool changed = false;
 
                     lock (this)
                     {
-                        if ((object)m_subConfigurations != null)
+                        if (m_subConfigurations != null)
                         {
                             index = m_subConfigurations.IndexOf(subCfg);
                             if (index >= 0)
@@ -427,7 +427,7 @@ namespace Helper.Config {
 
                     if (changed)
                     {
-                        if ((object)subCfg.Parent == (object)this) { subCfg.Parent = null; }
+                        if (subCfg.Parent == this) { subCfg.Parent = null; }
                         if (newConfig.Parent == null) { newConfig.Parent = this; }
 
                         OnCollectionChanged(NotifyCollectionChangedAction.Replace, new Configuration[] { subCfg }, new Configuration[] { newConfig }, index);
@@ -489,7 +489,7 @@ namespace Helper.Config {
 					m_subConfigurations[index] = newConfig;
 				}
 
-				if ((object)oldCfg.Parent == (object)this) { oldCfg.Parent = null; }
+				if (oldCfg.Parent == this) { oldCfg.Parent = null; }
 				if (newConfig.Parent == null) { newConfig.Parent = this; }
 
 				OnCollectionChanged(NotifyCollectionChangedAction.Replace, new Configuration[] { oldCfg }, new Configuration[] { newConfig }, index);
@@ -717,7 +717,7 @@ namespace Helper.Config {
 			set
 			{
 				if (m_disposed) { return; }
-				if ((object)m_parent != (object)value)
+				if (m_parent != value)
 				{
 					m_parent = value;
 					OnPropertyChanged("Parent");
@@ -761,7 +761,7 @@ namespace Helper.Config {
                     Configuration existing = checkName ? GetSubConfigurationByName(cfg.Name) : null;
 					if (existing != null)
 					{
-						if ((object)existing != (object)cfg) // damit die Klassenname-identische Version nicht beim Hinzufuegen zur Startup.cfg zerstoert wird.
+						if (existing != cfg) // damit die Klassenname-identische Version nicht beim Hinzufuegen zur Startup.cfg zerstoert wird.
 						{
 							existing.CopyValues(cfg, !m_buildTreeFromFile, true);
 							// Parent muss beim hinzugefuegten Objekt gesetzt werden.
@@ -841,7 +841,7 @@ namespace Helper.Config {
 			{
 				foreach (Configuration cfg in copied)
 				{
-					if ((object)cfg.Parent == (object)this)
+					if (cfg.Parent == this)
 					{
 						cfg.Parent = null;
 						if (destroy)
@@ -877,7 +877,7 @@ namespace Helper.Config {
 				lock (this)
 				{
                     if (m_disposed) { return false; }
-					if ((object)m_subConfigurations != null)
+					if (m_subConfigurations != null)
 					{
 						bChanged = m_subConfigurations.Remove(cfg);
 					}
@@ -890,7 +890,7 @@ namespace Helper.Config {
 						OnCollectionChanged(NotifyCollectionChangedAction.Remove, new Configuration[] { cfg });
 					}
 
-					if ((object)cfg.Parent == (object)this)
+					if (cfg.Parent == this)
 					{
 						cfg.Parent = null;
 						if (destroy)
@@ -1765,7 +1765,7 @@ namespace Helper.Config {
                 string absParentFileName, absParentPath;
                 if (parent != null && !parent.m_disposed)
 				{
-				    if ((object)parent != (object)parent.Parent)
+				    if (parent != parent.Parent)
                     {
                         absParentFileName = GetAbsoluteFileName(parent.m_fileName, parent.Parent);
                             
@@ -2261,33 +2261,33 @@ namespace Helper.Config {
 
 			// Name
 			XmlNode node = doc.CreateElement("Configuration");
-			XmlAttribute tmpAttr = doc.CreateAttribute("Name");
-			tmpAttr.Value = Name;
-			node.Attributes.Append(tmpAttr);
+			XmlAttribute nameAttr = doc.CreateAttribute("Name");
+			nameAttr.Value = Name;
+			node.Attributes.Append(nameAttr);
 
             // Class
-			XmlAttribute tmpAttr2 = doc.CreateAttribute("Class");
-			tmpAttr2.Value = ClassName;
-			node.Attributes.Append(tmpAttr2);
+			XmlAttribute classAttr = doc.CreateAttribute("Class");
+			classAttr.Value = ClassName;
+			node.Attributes.Append(classAttr);
 
 			if (!String.IsNullOrEmpty(Version))
 			{
-				XmlAttribute tmpAttrVersion = doc.CreateAttribute(CFG_ITEM_VERSION);
-				tmpAttrVersion.Value = Version;
-				node.Attributes.Append(tmpAttrVersion);
+				XmlAttribute versionAttr = doc.CreateAttribute(CFG_ITEM_VERSION);
+				versionAttr.Value = Version;
+				node.Attributes.Append(versionAttr);
 			}
 
 			// Descript
 			if (Description.Length > 0)
 			{
-				XmlAttribute tmpAttr3 = doc.CreateAttribute("Description");
-				tmpAttr3.Value = Description;
-				node.Attributes.Append(tmpAttr3);
+				XmlAttribute descriptionAttr = doc.CreateAttribute("Description");
+				descriptionAttr.Value = Description;
+				node.Attributes.Append(descriptionAttr);
 			}
 
 			if (recursive == false && FileName.Length > 0)
 			{
-				XmlAttribute tmpAttr5 = doc.CreateAttribute("FileName");
+				XmlAttribute fileNameAttr = doc.CreateAttribute("FileName");
 				string fileName = FileName;
 				if (Parent != null)
 				{
@@ -2300,16 +2300,14 @@ namespace Helper.Config {
 						}
 					}
 				}
-				tmpAttr5.Value = fileName;
-				node.Attributes.Append(tmpAttr5);
+				fileNameAttr.Value = fileName;
+				node.Attributes.Append(fileNameAttr);
 			}
 
-			XmlNode tmpNode = null;
-
 			if (root == null)
-			{ tmpNode = doc.AppendChild(node); }
+			{ doc.AppendChild(node); }
 			else
-			{ tmpNode = root.AppendChild(node); }
+			{ root.AppendChild(node); }
 
 			if (addItems)
 			{
@@ -2924,7 +2922,7 @@ namespace Helper.Config {
             if (m_disposed) { return; }
 			bool exec;
 			object[] param = null;
-			object foo = null;
+			object newObject = null;
 
 			//WICHTIG: Classname wird nur ausgewertet im BuildTreeFromFile
             if (m_buildTreeFromFile && ClassName.Length > 0)
@@ -2947,7 +2945,7 @@ namespace Helper.Config {
 				{
 					try
 					{
-						foo = AssemblyHelper.NewObject(ClassName, param);
+						newObject = AssemblyHelper.NewObject(ClassName, param);
 					}
 					catch (MelronoCriticalException)
 					{
@@ -2958,20 +2956,20 @@ namespace Helper.Config {
 						throw new MelronoException(HelperMessageResource.Configuration_ErrCreatingObject + " '" + ClassName + "' .", exc);
 					}
 
-					if (Parent != null && foo != null)
+					if (Parent != null && newObject != null)
 					{
 						Configuration parent = Parent;
 
 						// OnNewObject wird aufgerufen, falls die ConfigurationClass eins anlegt. Die Anwendung selber kann ueber das Interface sich dafuer registrieren
 						if (parent.OnNewObject != null)
 						{
-							parent.OnNewObject(foo);
+							parent.OnNewObject(newObject);
 						}
 
 						// Application spezifischer Aufruf. Anwendung kann sich im ... anmelden
 						if (OnNewObject != null)
 						{
-							OnNewObject(foo);
+							OnNewObject(newObject);
 						}
 					}
 					else

@@ -106,7 +106,7 @@ namespace Helper.USB
               object value = key?.GetValue("DisableSSLinkPM", null);
               // DisableSSLinkPM = 0 means power saving is on. Null means the key or value is
               // absent, and then the accessor receives a null key as well.
-              bool? enabled = (value != null) ? Convert.ToUInt32(value) == 0 : (bool?)null;
+              bool? enabled = (value != null) ? Convert.ToUInt32(value) == 0 : null;
               accessor(id, enabled, key);
               yield return (id, enabled);
           }

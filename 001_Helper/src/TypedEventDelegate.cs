@@ -1,5 +1,4 @@
 using System;
-using Object = System.Object;
 
 namespace Helper
 {
