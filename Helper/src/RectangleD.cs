@@ -200,7 +200,7 @@ namespace Helper
             {
                 double rtn = 1;
                 if (Height != 0)
-                    rtn = ((double)(Width)) / ((double)(Height));
+                    rtn = Width / Height;
 
                 return rtn;
             }
