@@ -23,14 +23,12 @@ namespace Helper
         /// </summary>
         public static System.Windows.Media.Color ToWPFColor(this System.Drawing.Color color)
         {
-            var rtn = System.Windows.Media.Color.FromArgb(color.A, color.R, color.G, color.B);
-            return rtn;
+            return System.Windows.Media.Color.FromArgb(color.A, color.R, color.G, color.B);
         }
 
         public static System.Drawing.Color ToGDIColor(this System.Windows.Media.Color color)
         {
-            var rtn = System.Drawing.Color.FromArgb(color.A, color.R, color.G, color.B);
-            return rtn;
+            return System.Drawing.Color.FromArgb(color.A, color.R, color.G, color.B);
         }
 
         /// <summary>

@@ -84,8 +84,7 @@ namespace Helper
             }
             var viewer = new MelronoExceptionViewer(melronoException, false);
 
-            var result = viewer.ShowDialog(parent);
-            return result;
+            return viewer.ShowDialog(parent);
         }
     }
 }

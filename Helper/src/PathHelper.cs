@@ -24,8 +24,7 @@ namespace Helper
             Uri relRootUri = new Uri(relRoot, UriKind.Absolute);
             // MakeRelativeUri escapes characters such as spaces as %20 and uses '/' as separator;
             // only the escaping is undone here.
-            string relPath = Uri.UnescapeDataString(relRootUri.MakeRelativeUri(pathUri).ToString());
-            return relPath;
+            return Uri.UnescapeDataString(relRootUri.MakeRelativeUri(pathUri).ToString());
         }
 
         /// <summary>
@@ -55,8 +54,7 @@ namespace Helper
         public static bool IsPathRelative(string path)
         {
             path = Environment.ExpandEnvironmentVariables(path);
-            var relative = !Path.IsPathRooted(path);
-            return relative;
+            return !Path.IsPathRooted(path);
         }
 
         /// <summary>
@@ -312,8 +310,7 @@ namespace Helper
         public static string GetExperimentNameFromPath(string path)
         {
             var split = path?.Split(Path.AltDirectorySeparatorChar, Path.DirectorySeparatorChar);
-            var expName = split?.LastOrDefault();
-            return expName;
+            return split?.LastOrDefault();
         }
 
         public static (string ParentPath, string ExperimentName) SplitExperimentNameFromPath(string path)

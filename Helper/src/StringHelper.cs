@@ -284,8 +284,7 @@ public static class StringHelper
         // Counts placeholders such as "{0}" or "{1:F4}". A repeated index counts each time, so
         // "{0} {0}" gives 2, and escaped "{{0}}" still matches.
         var r = new Regex(@"\{\d+(?:\:?[^}]*)\}"); 
-        int n = r.Matches(format).Count;
-        return n;
+        return r.Matches(format).Count;
     }
 
     /// <summary>

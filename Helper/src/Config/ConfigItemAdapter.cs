@@ -262,15 +262,13 @@ namespace Helper.Config
         {
             // A property matches only if it carries every flag in usage. With UsageFlags.None
             // every property matches.
-            var properties = PropertyData.Values.Where(prop => (prop.Usage & usage) == usage);
-            return properties;
+            return PropertyData.Values.Where(prop => (prop.Usage & usage) == usage);
         }
 
         static public IEnumerable<CfgItemPropertyData> GetCfgItemProperties(Type type, UsageFlags usage)
         {
             var propertyData = GetPropertyData(type);
-            var properties = propertyData.Values.Where(prop => (prop.Usage & usage) == usage);
-            return properties;
+            return propertyData.Values.Where(prop => (prop.Usage & usage) == usage);
         }
 
         /// <summary>

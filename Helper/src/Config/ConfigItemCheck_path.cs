@@ -63,8 +63,7 @@ namespace Helper.Config
 
         public override string ToString()
         {
-            var str = string.Format(HelperMessageResource.ConfigItemCheck_ValidPath);
-            return str;
+            return HelperMessageResource.ConfigItemCheck_ValidPath;
         }
 
         public override void CopyValues(ConfigItemCheck srcItemCheck)

@@ -2398,8 +2398,7 @@ namespace Helper.Config {
         public ConfigItem NewItem(string name, ConfigItem.CfgItemType type, string description)
         {
             if (m_disposed) { return null; }
-            ConfigItem item = NewItem(name, type, description, ConfigItem.CfgPhysUnit.phys_null, null, null);
-            return item;
+            return NewItem(name, type, description, ConfigItem.CfgPhysUnit.phys_null, null, null);
         }
 
         # region New Config Item Functions
