@@ -192,13 +192,13 @@ namespace Helper
                             stream.Position = 0L;
                             WriteStream(stream, entry.FileName);
                         }
-                        if (entry.Close == true)
+                        if (entry.Close)
                             entry.Bitmap.Dispose();
                     }
                     else if (entry.Stream is object)
                     {
                         WriteStream(entry.Stream, entry.FileName);
-                        if (entry.Close == true)
+                        if (entry.Close)
                             entry.Stream.Dispose();
                     }
                     else if (entry.FileName is object)
