@@ -158,7 +158,7 @@ namespace WPFHelper
 
             public bool MoveNext()
             {
-                return (++m_current < m_count ? true : false);
+                return ++m_current < m_count;
             }
 
             public void Reset()
@@ -192,7 +192,7 @@ namespace WPFHelper
             {
                 // Only lists that raise CollectionChanged are tracked live; any other list is
                 // still shown, but changes to it are not reported.
-                if (newCollection as INotifyCollectionChanged is INotifyCollectionChanged notifyableCollection)
+                if (newCollection is INotifyCollectionChanged notifyableCollection)
                 {
                     notifyableCollection.CollectionChanged += OnManagedListCollectionChanged;
                 }
@@ -214,9 +214,9 @@ namespace WPFHelper
 
         public void RemoveCollection(IList oldCollection)
         {
-            // A null or untracked argument passes through: the cast yields null, List.Remove
+            // A null or untracked argument passes through: null fails the type test, List.Remove
             // returns false, and a Reset is still raised.
-            if (oldCollection as INotifyCollectionChanged is INotifyCollectionChanged notifyableCollection)
+            if (oldCollection is INotifyCollectionChanged notifyableCollection)
             {
                 notifyableCollection.CollectionChanged -= OnManagedListCollectionChanged;
             }
