@@ -57,10 +57,9 @@ namespace DeviceSettingsDatabase
         #endregion
         /// <summary>
         /// One tuple per non-empty data row, in sheet order, followed by three placeholder rows
-        /// (one per assembly type) keyed byte.MaxValue with every text field "N/A". The field name
-        /// LitedNumber is used as it stands by the dictionaries below.
+        /// (one per assembly type) keyed byte.MaxValue with every text field "N/A".
         /// </summary>
-        internal IEnumerable<(string Device, string Assembly, byte LitedNumber, string Abbreviation, string Wavelength, string FullName, string OperationSpectrum, string DeviceXML_ID)> Rows { get; }
+        internal IEnumerable<(string Device, string Assembly, byte ListedNumber, string Abbreviation, string Wavelength, string FullName, string OperationSpectrum, string DeviceXML_ID)> Rows { get; }
         /// <summary>
         /// Loaded LED Filter Settings.
         /// </summary>
@@ -125,20 +124,20 @@ namespace DeviceSettingsDatabase
                 // including a sheet row numbered 255 that clashes with the placeholder.
                 Leds = Rows.Where(r => string.Compare(r.Assembly, LED, true) == 0 &&
                                        string.Compare(r.Device, deviceType, true) == 0)
-                           .ToDictionary(r => r.LitedNumber, r => new LedItem(r.LitedNumber, r.Abbreviation, r.Wavelength, r.OperationSpectrum, r.DeviceXML_ID));
+                           .ToDictionary(r => r.ListedNumber, r => new LedItem(r.ListedNumber, r.Abbreviation, r.Wavelength, r.OperationSpectrum, r.DeviceXML_ID));
 
 
                 // Same filter as for LEDs. Each assembly type gets its own key space, so the same
                 // number can appear once for each of LED, dichro and emission.
                 Dichros = Rows.Where(r => string.Compare(r.Assembly, DICHRO, true) == 0 &&
                                        string.Compare(r.Device, deviceType, true) == 0)
-                           .ToDictionary(r => r.LitedNumber, r => new DichroItem(r.LitedNumber, r.Abbreviation, r.Wavelength, r.FullName, r.OperationSpectrum, r.DeviceXML_ID));
+                           .ToDictionary(r => r.ListedNumber, r => new DichroItem(r.ListedNumber, r.Abbreviation, r.Wavelength, r.FullName, r.OperationSpectrum, r.DeviceXML_ID));
 
                 // Because of the placeholder row appended above, each of the three dictionaries
                 // always contains key 255 with "N/A" values.
                 EmiFilter = Rows.Where(r => string.Compare(r.Assembly, EMI_FILTER, true) == 0 &&
                                        string.Compare(r.Device, deviceType, true) == 0)
-                           .ToDictionary(r => r.LitedNumber, r => new EmiFilterItem(r.LitedNumber, r.Abbreviation, r.Wavelength, r.FullName, r.OperationSpectrum, r.DeviceXML_ID));
+                           .ToDictionary(r => r.ListedNumber, r => new EmiFilterItem(r.ListedNumber, r.Abbreviation, r.Wavelength, r.FullName, r.OperationSpectrum, r.DeviceXML_ID));
             }
         }
         #endregion

@@ -43,8 +43,7 @@ namespace DeviceSettingsDatabase
                     // thousands separator fails to parse and yields 0.
                     float[] tokens = line.Split('\t').Select(token =>
                     {
-                        NumberStyles styles = NumberStyles.AllowDecimalPoint;
-                        float.TryParse(token, styles, CultureInfo.InvariantCulture, out float val);
+                        float.TryParse(token, NumberStyles.AllowDecimalPoint, CultureInfo.InvariantCulture, out float val);
                         return val;
                     }).ToArray();
 
@@ -56,8 +55,6 @@ namespace DeviceSettingsDatabase
                     yield return (tokens[0], tokens[1]);
                 }
             }
-
-            yield break;
         }
         /// <summary>
         /// Return filter operation spectrum values for a given filter.
@@ -77,8 +74,6 @@ namespace DeviceSettingsDatabase
                 foreach ((float, float) vals in GetValues(reader))
                     yield return vals;
             }
-
-            yield break;
         }
     }
 }
