@@ -183,7 +183,7 @@ public class MelronoException : Exception
     {
         while (ex != null)
         {
-            if (ex is T exT) return true;
+            if (ex is T) return true;
             ex = ex.InnerException as MelronoException;
         }
 
