@@ -43,14 +43,14 @@ namespace FluorescenceViewer.Models
             var devices = new List<Device>();
             // Light sources also drop "EXC-VIOLET" and "EXC-BF", so this check is stricter than
             // the dichro and emission filter checks.
-            Func<LedItem, bool> leddCheck = e => e.Abbreviation != "Empty" && e.Abbreviation != "N/A" && e.Abbreviation != "EXC-VIOLET" && e.Abbreviation != "EXC-BF";
-            Func<DichroItem, bool> dichroCheck = l => l.Abbreviation != "Empty" && l.Abbreviation != "N/A";
-            Func<EmiFilterItem, bool> emifilterCheck = l => l.Abbreviation != "Empty" && l.Abbreviation != "N/A";
+            Func<LedItem, bool> ledCheck = l => l.Abbreviation != "Empty" && l.Abbreviation != "N/A" && l.Abbreviation != "EXC-VIOLET" && l.Abbreviation != "EXC-BF";
+            Func<DichroItem, bool> dichroCheck = d => d.Abbreviation != "Empty" && d.Abbreviation != "N/A";
+            Func<EmiFilterItem, bool> emifilterCheck = e => e.Abbreviation != "Empty" && e.Abbreviation != "N/A";
 
             var cv4 = new Cv4Settings();
-            devices.Add(new Device() { Type = "CELLAVISTA 4 (All)", Lightsources = cv4.Leds.Values.Where(leddCheck).Select(l => new Lightsource(l)).ToList(), EmissionFilters = cv4.EmiFilter.Values.Where(emifilterCheck).Select(e => new EmissionFilter(e)).ToList(), Dichros = cv4.Dichros.Values.Where(dichroCheck).Select(e => new Dichro(e)).ToList() });
+            devices.Add(new Device() { Type = "CELLAVISTA 4 (All)", Lightsources = cv4.Leds.Values.Where(ledCheck).Select(l => new Lightsource(l)).ToList(), EmissionFilters = cv4.EmiFilter.Values.Where(emifilterCheck).Select(e => new EmissionFilter(e)).ToList(), Dichros = cv4.Dichros.Values.Where(dichroCheck).Select(d => new Dichro(d)).ToList() });
             var nyones = new NyOneSciSettings();
-            devices.Add(new Device() { Type = "NYONE (All)", Lightsources = nyones.Leds.Values.Where(leddCheck).Select(l => new Lightsource(l)).ToList(), EmissionFilters = nyones.EmiFilter.Values.Where(emifilterCheck).Select(e => new EmissionFilter(e)).ToList(), Dichros = nyones.Dichros.Values.Where(dichroCheck).Select(e => new Dichro(e)).ToList() });
+            devices.Add(new Device() { Type = "NYONE (All)", Lightsources = nyones.Leds.Values.Where(ledCheck).Select(l => new Lightsource(l)).ToList(), EmissionFilters = nyones.EmiFilter.Values.Where(emifilterCheck).Select(e => new EmissionFilter(e)).ToList(), Dichros = nyones.Dichros.Values.Where(dichroCheck).Select(d => new Dichro(d)).ToList() });
             return devices;
         }
 

@@ -103,11 +103,11 @@ namespace FluorescenceViewer.Models
             // Wavelength is slash-separated integers: "405/488" gives two bands. int.Parse throws
             // FormatException on any non-numeric part. bands[i] is matched by index, so FindBands
             // must return at least one band per wavelength, in the same order.
-            List<string> wavelenghths = Wavelength.Split('/').ToList();
+            List<string> wavelengths = Wavelength.Split('/').ToList();
             var bands = BandFinder.FindBands(DichroItem.GetOperationSpectrumValues);
-            for (int i = 0; i < wavelenghths.Count(); i++)
+            for (int i = 0; i < wavelengths.Count; i++)
             {
-                byte[] rgb = RgbCalculator.Calc(int.Parse(wavelenghths[i]));
+                byte[] rgb = RgbCalculator.Calc(int.Parse(wavelengths[i]));
                 string color = $"#{rgb[0]:X2}{rgb[1]:X2}{rgb[2]:X2}";
                 // The border halves each channel of the fill. For example, rgb (255,128,0) gives
                 // fill "#FF8000" and border "#7F4000".

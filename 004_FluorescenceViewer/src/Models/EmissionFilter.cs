@@ -100,11 +100,11 @@ namespace FluorescenceViewer.Models
             // Wavelengths are slash-separated integers, and int.Parse throws on anything else.
             // Bands are taken by index, so FindBands must yield at least as many bands as
             // wavelengths, in matching order.
-            List<string> wavelenghths = Wavelength.Split('/').ToList();
+            List<string> wavelengths = Wavelength.Split('/').ToList();
             var bands = BandFinder.FindBands(emiFilterItem.GetOperationSpectrumValues);
-            for (int i = 0; i < wavelenghths.Count(); i++)
+            for (int i = 0; i < wavelengths.Count; i++)
             {
-                var wavelength = int.Parse(wavelenghths[i]);
+                var wavelength = int.Parse(wavelengths[i]);
                 byte[] rgb = RgbCalculator.Calc(wavelength);
                 string color = $"#{rgb[0]:X2}{rgb[1]:X2}{rgb[2]:X2}";
                 // Each channel of the border is half of the fill. For example, (0,255,100) gives

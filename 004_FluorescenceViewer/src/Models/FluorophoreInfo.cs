@@ -60,17 +60,17 @@ namespace FluorescenceViewer.Models
         {
             List<FluorophoreInfo> result = new List<FluorophoreInfo>();
 
-            foreach (var (n, a, no) in GetFluorophoreTooltipData())
+            foreach (var (name, apps, notes) in GetFluorophoreTooltipData())
             {
                 result.Add(new FluorophoreInfo
                 {
-                    Name = string.IsNullOrEmpty(n) ? NA : n.Trim(),
-                    Apps = string.IsNullOrEmpty(a) ? NA : a,
-                    Notes = string.IsNullOrEmpty(no) ? NA : no.Trim()
+                    Name = string.IsNullOrEmpty(name) ? NA : name.Trim(),
+                    Apps = string.IsNullOrEmpty(apps) ? NA : apps,
+                    Notes = string.IsNullOrEmpty(notes) ? NA : notes.Trim()
                 });
                 // The raw applications cell is split on commas: "Live cells, Apoptosis" adds "Live
                 // cells" and "Apoptosis". Empty pieces are skipped.
-                foreach (var app in a.Split(','))
+                foreach (var app in apps.Split(','))
                 {
                     if(!string.IsNullOrWhiteSpace(app)  && app != NA) Applications.Add(app.Trim());
                 }

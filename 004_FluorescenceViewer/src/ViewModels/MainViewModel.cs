@@ -38,9 +38,9 @@ namespace FluorescenceViewer.ViewModels
 
         #region Fields
 
-        List<Fluorophore> fluorophores;
+        List<Fluorophore> selectedFluorophores;
         List<Device> devices;
-        Device device;
+        Device selectedDevice;
 
         RelayCommand m_selectedDeviceChangedCommand;
         RelayCommand m_toggleLightDarkChartThemeCommand;
@@ -91,15 +91,15 @@ namespace FluorescenceViewer.ViewModels
 
         public List<Fluorophore> SelectedFluorophores
         {
-            get { return fluorophores; }
+            get { return selectedFluorophores; }
             set
             {
-                if (object.Equals(fluorophores, value))
+                if (object.Equals(selectedFluorophores, value))
                 {
                     return;
                 }
                 var oldValue = this.SelectedFluorophores;
-                fluorophores = value;
+                selectedFluorophores = value;
                 var newValue = this.SelectedFluorophores;
                 OnPropertyChanged(nameof(SelectedFluorophores), oldValue, newValue);
             }
@@ -131,16 +131,16 @@ namespace FluorescenceViewer.ViewModels
 
         public Device SelectedDevice
         {
-            get { return device; }
+            get { return selectedDevice; }
             set
             {
-                if (object.Equals(device, value))
+                if (object.Equals(selectedDevice, value))
                 {
                     return;
                 }
                 var oldValue = this.SelectedDevice;
                 var oldODSelectedCommand = this.ODSelectedCommand;
-                device = value;
+                selectedDevice = value;
                 var newODSelectedCommand = this.ODSelectedCommand;
                 this.OnPropertyChanged(nameof(ODSelectedCommand), oldODSelectedCommand, newODSelectedCommand);
                 var newValue = this.SelectedDevice;
@@ -167,7 +167,7 @@ namespace FluorescenceViewer.ViewModels
             }
         }
 
-        private string chartTheme = "ExpressionDark";
+        private string chartTheme = EXPRESSION_DARK;
 
         public IViewportManager ViewportManager
         {
@@ -307,7 +307,7 @@ namespace FluorescenceViewer.ViewModels
         /// </summary>
         async Task CallDocumentation(object param)
         {
-            var d = new System.IO.DirectoryInfo(System.IO.Path.Combine(AssemblyHelper.AppDirectory, "docs"));
+            var d = new DirectoryInfo(Path.Combine(AssemblyHelper.AppDirectory, "docs"));
             var file = d.GetFiles().FirstOrDefault(f => f.Extension.EndsWith("pdf", StringComparison.InvariantCultureIgnoreCase));
             if (file != null)
             {
@@ -429,7 +429,6 @@ namespace FluorescenceViewer.ViewModels
 
             if (string.IsNullOrWhiteSpace(AppFilter))
             {
-                e.Accepted = e.Accepted;
                 return;
             }
             // A fluorophore without FluorophoreInfo is rejected whenever an application filter is
@@ -512,23 +511,22 @@ namespace FluorescenceViewer.ViewModels
             {
                 // With ConfigureAwait(false), the code after this await is not tied to the calling
                 // thread's context.
-                var devices = await Device.GetDevices(ct).ConfigureAwait(false);
-                Devices = devices;
+                Devices = await Device.GetDevices(ct).ConfigureAwait(false);
                 foreach (var device in this.Devices)
                 {
-                    foreach (var _filter in device.EmissionFilters)
+                    foreach (var filter in device.EmissionFilters)
                     {
-                        _filter.PropertyChanged += EmissionFilter_PropertyChanged;
+                        filter.PropertyChanged += EmissionFilter_PropertyChanged;
                     }
 
-                    foreach (var _filter in device.Lightsources)
+                    foreach (var filter in device.Lightsources)
                     {
-                        _filter.PropertyChanged += Lightsource_PropertyChanged;
+                        filter.PropertyChanged += Lightsource_PropertyChanged;
                     }
 
-                    foreach (var _filter in device.Dichros)
+                    foreach (var filter in device.Dichros)
                     {
-                        _filter.PropertyChanged += Dichro_PropertyChanged;
+                        filter.PropertyChanged += Dichro_PropertyChanged;
                     }
                 }
                 // Selects the first device by default. An empty device list throws here, and the
@@ -634,7 +632,7 @@ namespace FluorescenceViewer.ViewModels
                     }
                 }
             }
-            AniminateZoomExtants();
+            AnimateZoomExtents();
         }
 
         private void Fluorophore_PropertyChanged(object sender, PropertyChangedEventArgs e)
@@ -653,14 +651,14 @@ namespace FluorescenceViewer.ViewModels
                 RenderableSeriesViewModels.Remove(fluorophore.LineRenderableSeriesViewModelExcitation);
                 RenderableSeriesViewModels.Remove(fluorophore.MountainRenderableSeriesViewModelEmission);
             }
-            AniminateZoomExtants();
+            AnimateZoomExtents();
         }
 
         /// <summary>
         /// Queued through the viewport manager so the zoom runs after the current series changes,
         /// animating over 2000 ms.
         /// </summary>
-        void AniminateZoomExtants()
+        void AnimateZoomExtents()
         {
             ViewportManager.BeginInvoke(() => ViewportManager.AnimateZoomExtents(TimeSpan.FromMilliseconds(2000)));
         }
