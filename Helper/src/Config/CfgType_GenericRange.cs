@@ -102,7 +102,7 @@ namespace Helper.Config
 
         public string ToString(string format, IFormatProvider formatProvider)
         {
-            return String.Format("{0};{1}", new object[] { m_min.ToString(format, formatProvider), m_max.ToString(format, formatProvider) });
+            return String.Format("{0};{1}", m_min.ToString(format, formatProvider), m_max.ToString(format, formatProvider));
         }
 
         public void FromString(string range)
